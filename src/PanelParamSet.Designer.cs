@@ -570,6 +570,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.ckShowMode.Size = new System.Drawing.Size(122, 29);
             this.ckShowMode.TabIndex = 36;
             this.ckShowMode.Text = "是否显示结果";
+            this.ckShowMode.CheckedChanged += new System.EventHandler(this.ckShowMode_CheckedChanged);
             // 
             // ckSaveSmall
             // 

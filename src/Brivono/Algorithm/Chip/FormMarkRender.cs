@@ -251,7 +251,7 @@ namespace Brivono.Algorithm.Chip
             set { _hWin = value; }
             get { return _hWin; }
         }
-        private HImage _hImage;
+        protected HImage _hImage;
         private HImage _oImage;
         private HImage _sImage;
         private List<ObjectItem> _lstGraphics;
@@ -419,7 +419,7 @@ namespace Brivono.Algorithm.Chip
         /// <summary>
         /// 当前鼠标点击时的灰度或者二值区域(options:判断是pixel或者label的类别区域用)
         /// </summary>
-        private HRegion tempRegion = null;
+        protected HRegion tempRegion = null;
 
         /// <summary>
         ///  当前鼠标点击时的边界区域(options:判断是否有edge)
@@ -465,7 +465,7 @@ namespace Brivono.Algorithm.Chip
         /// <summary>
         /// 是否正在拖动ROI
         /// </summary>
-        private bool isDraw;
+        protected bool isDraw;
 
         /// <summary>
         /// 可拖动的ROI
@@ -1226,7 +1226,7 @@ namespace Brivono.Algorithm.Chip
             _mouseInter = true;
         }
 
-        public void SetHImage(HImage imgGrab, bool isOImage = false, bool isSImage = false)
+        public virtual void SetHImage(HImage imgGrab, bool isOImage = false, bool isSImage = false)
         {
             try
             {
