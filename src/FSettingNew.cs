@@ -177,6 +177,10 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 default:
                     break;
             }
+            // Mono's TableLayoutPanel keeps a cell for hidden controls, so the hidden step panels
+            // leave the table and the shown one takes cell (1,1).
+            foreach (Control pn in new Control[] { pnModelSet, pnLaserSet, pnRegionSet, pnParamSet })
+                if (!pn.Visible) tableLayoutAll.Controls.Remove(pn);
         }
 
         private void tvProduct_Scroll(object sender, ScrollEventArgs e)

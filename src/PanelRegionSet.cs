@@ -701,6 +701,10 @@ namespace Brivono.Algorithm.SolidWelding.UI
                                         CropImages.Add(null);
                                     }
                                 }
+                                else
+                                {
+                                    CropImages.Add(null);
+                                }
                             }
                             TabPage tabPage = new TabPage();
                             tabPage.Text = "通道" + (k + 1);

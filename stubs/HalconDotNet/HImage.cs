@@ -71,9 +71,29 @@ namespace HalconDotNet
             if (!File.Exists(path))
                 path = new[] { ".bmp", ".png", ".jpg", ".tif", ".tiff" }.Select(e => path + e).FirstOrDefault(File.Exists)
                        ?? throw new HalconException($"ReadImage: file {fileName} not found");
-            using (var stream = new MemoryStream(File.ReadAllBytes(path)))
+            var bytes = File.ReadAllBytes(path);
+            ImageData d;
+            using (var stream = new MemoryStream(bytes))
             using (var bmp = new Bitmap(stream))
-                Items = new List<object> { FromBitmap(bmp) };
+                d = FromBitmap(bmp);
+            // libgdiplus hands gray PNG/JPEG files over as colour: keep one plane for them.
+            if (d.P.Length == 3 && GrayFile(bytes)) d = new ImageData(d.W, d.H, new[] { d.P[0] });
+            Items = new List<object> { d };
+        }
+
+        // PNG colour type 0/4, or a JPEG frame with one component.
+        private static bool GrayFile(byte[] b)
+        {
+            if (b.Length > 25 && b[0] == 0x89 && b[1] == (byte)'P') return b[25] == 0 || b[25] == 4;
+            if (b.Length < 4 || b[0] != 0xFF || b[1] != 0xD8) return false;
+            for (int i = 2; i + 9 < b.Length;)
+            {
+                if (b[i] != 0xFF) return false;
+                int m = b[i + 1];
+                if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC) return b[i + 9] == 1;
+                i += 2 + (b[i + 2] << 8 | b[i + 3]);
+            }
+            return false;
         }
 
         private static ImageData FromBitmap(Bitmap bmp)

@@ -45,7 +45,6 @@ namespace HalconDotNet
         public void Dispose()
         {
             Items = null;
-            GC.SuppressFinalize(this);
         }
 
         internal static string FixPath(string path)
@@ -98,9 +97,6 @@ namespace HalconDotNet
         public HXLDCont AffineTransContourXld(HHomMat2D homMat2D) => homMat2D.AffineTransContourXld(this);
 
         public new HXLDCont CopyObj(int index, int count) => new HXLDCont(Range(index, count));
-        public new HXLDCont SelectObj(int index) => new HXLDCont(Range(index, 1));
-        public HXLDCont ConcatObj(HXLDCont other) => new HXLDCont(Concat(other));
-        public new HXLDCont Clone() => new HXLDCont(Need());
     }
 
     /// <summary>2D homogeneous matrix: row' = m0*row + m1*col + m2, col' = m3*row + m4*col + m5.</summary>

@@ -25,7 +25,21 @@ namespace HalconDotNet
         }
 
         internal List<Rgn> Rgns => Need().ConvertAll(o => (Rgn)o);
-        internal Rgn Merged => Rgns.Aggregate(Rgn.Empty, Rgn.Union);
+        /// <summary>Union of all objects, merged pairwise (a balanced tree keeps it fast for many objects).</summary>
+        internal Rgn Merged
+        {
+            get
+            {
+                var list = Rgns;
+                while (list.Count > 1)
+                {
+                    var next = new List<Rgn>();
+                    for (int i = 0; i < list.Count; i += 2) next.Add(i + 1 < list.Count ? Rgn.Union(list[i], list[i + 1]) : list[i]);
+                    list = next;
+                }
+                return list.Count == 0 ? Rgn.Empty : list[0];
+            }
+        }
         private HRegion Each(Func<Rgn, Rgn> f) => new HRegion(Rgns.Select(r => (object)f(r)));
 
         // ---- creation ----
@@ -41,7 +55,6 @@ namespace HalconDotNet
 
         // ---- tuple handling ----
         public new HRegion SelectObj(int index) => new HRegion(Range(index, 1));
-        public new HRegion CopyObj(int index, int count) => new HRegion(Range(index, count));
         public HRegion ConcatObj(HRegion other) => new HRegion(Concat(other));
         public new HRegion Clone() => new HRegion(Need());
 

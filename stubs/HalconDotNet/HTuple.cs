@@ -27,7 +27,6 @@ namespace HalconDotNet
         public HTuple(double value) : this() { V.Add(value); }
         public HTuple(string value) : this() { V.Add(value ?? ""); }
         public HTuple(double[] values) : this() { foreach (var d in values) V.Add(d); }
-        public HTuple(int[] values) : this() { foreach (var i in values) V.Add((long)i); }
         internal HTuple(IEnumerable<object> values) { V = new List<object>(values); }
 
         internal static HTuple Of(IEnumerable<double> values) => new HTuple(values.Select(d => (object)d));

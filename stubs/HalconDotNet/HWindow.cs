@@ -94,6 +94,9 @@ namespace HalconDotNet
                     g.DrawLines(pen, overlay.Select(p => new PointF(X(p.X), Y(p.Y))).ToArray());
         }
 
+        // Window coordinates can be far outside the window when zoomed in; keep them in int range.
+        private static int Floor(double v) => (int)Math.Floor(Math.Max(-1e9, Math.Min(1e9, v)));
+
         private void SetDefaultPart(int h, int w) { pr1 = 0; pc1 = 0; pr2 = h - 1; pc2 = w - 1; partSet = true; }
 
         // ---- settings ----
@@ -136,8 +139,8 @@ namespace HalconDotNet
 
         public void ClearWindow()
         {
-            if (Buffer != null)
-                for (int i = 0; i < pix.Length; i++) pix[i] = Black;
+            _ = Buffer;   // makes sure pix has the control's size
+            for (int i = 0; i < pix.Length; i++) pix[i] = Black;
             ctl.Invalidate();
         }
 
@@ -203,8 +206,8 @@ namespace HalconDotNet
         {
             if (!g.Box(out int r0, out int c0, out int r1, out int c1)) return;
             int m = fill ? 0 : (int)Math.Ceiling(lineWidth);
-            int x0 = Math.Max(-m, (int)Math.Floor(X(c0))), x1 = Math.Min(W - 1 + m, (int)Math.Ceiling(X(c1 + 1)));
-            int y0 = Math.Max(-m, (int)Math.Floor(Y(r0))), y1 = Math.Min(H - 1 + m, (int)Math.Ceiling(Y(r1 + 1)));
+            int x0 = Math.Max(-m, Floor(X(c0))), x1 = Math.Min(W - 1 + m, Floor(X(c1 + 1)) + 1);
+            int y0 = Math.Max(-m, Floor(Y(r0))), y1 = Math.Min(H - 1 + m, Floor(Y(r1 + 1)) + 1);
             if (x0 > x1 || y0 > y1) return;
             int mw = x1 - x0 + 1, mh = y1 - y0 + 1;
             var mask = new bool[mw * mh];
@@ -215,7 +218,7 @@ namespace HalconDotNet
                 while (lo < hi) { int mid = (lo + hi) >> 1; if (g.R[mid] < ra) lo = mid + 1; else hi = mid; }
                 for (int i = lo; i < g.N && g.R[i] <= rb; i++)
                 {
-                    int xa = (int)Math.Floor(X(g.C1[i])), xb = Math.Max(xa, (int)Math.Ceiling(X(g.C2[i] + 1)) - 1);
+                    int xa = Floor(X(g.C1[i])), xb = Math.Max(xa, -Floor(-X(g.C2[i] + 1)) - 1);
                     for (int x = Math.Max(xa, x0); x <= Math.Min(xb, x1); x++) mask[(y - y0) * mw + x - x0] = true;
                 }
             }

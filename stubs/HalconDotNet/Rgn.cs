@@ -245,23 +245,26 @@ namespace HalconDotNet
         {
             if (!Box(out int r0, out int c0, out int r1, out int c1)) return this;
             r0--; c0--; r1++; c1++;
-            Rgn res = this;
+            var holes = new List<(int, int, int)>();
             foreach (var part in Complement(r0, c0, r1, c1).Components(false))
             {
                 part.Box(out int pr0, out int pc0, out int pr1, out int pc1);
-                if (pr0 == r0 || pc0 == c0 || pr1 == r1 || pc1 == c1) continue;
-                if (accept(part.Area)) res = Union(res, part);
+                if (pr0 == r0 || pc0 == c0 || pr1 == r1 || pc1 == c1 || !accept(part.Area)) continue;
+                for (int i = 0; i < part.N; i++) holes.Add((part.R[i], part.C1[i], part.C2[i]));
             }
+            var res = Union(this, FromUnsorted(holes));
             return res;
         }
 
         // ---- generators ----
 
+        internal static int Rnd(double v) => (int)Math.Floor(v + 0.5);
+
         internal static Rgn Rectangle(double r1, double c1, double r2, double c2)
         {
             var bld = new Builder();
-            int a = (int)Math.Round(Math.Min(c1, c2)), b = (int)Math.Round(Math.Max(c1, c2));
-            for (int r = (int)Math.Round(Math.Min(r1, r2)); r <= (int)Math.Round(Math.Max(r1, r2)); r++) bld.Add(r, a, b);
+            int a = Rnd(Math.Min(c1, c2)), b = Rnd(Math.Max(c1, c2));
+            for (int r = Rnd(Math.Min(r1, r2)); r <= Rnd(Math.Max(r1, r2)); r++) bld.Add(r, a, b);
             return bld.Build();
         }
 
@@ -304,7 +307,7 @@ namespace HalconDotNet
 
         internal static Rgn Line(double r1, double c1, double r2, double c2)
         {
-            int x0 = (int)Math.Round(c1), y0 = (int)Math.Round(r1), x1 = (int)Math.Round(c2), y1 = (int)Math.Round(r2);
+            int x0 = Rnd(c1), y0 = Rnd(r1), x1 = Rnd(c2), y1 = Rnd(r2);
             int dx = Math.Abs(x1 - x0), dy = -Math.Abs(y1 - y0), sx = x0 < x1 ? 1 : -1, sy = y0 < y1 ? 1 : -1, err = dx + dy;
             var runs = new List<(int, int, int)>();
             while (true)
@@ -374,7 +377,7 @@ namespace HalconDotNet
                     if (c <= cEnd)
                     {
                         double dc = c - m[5];
-                        int sr = (int)Math.Round(i0 * dr + i1 * dc) - r0, sc = (int)Math.Round(i3 * dr + i4 * dc) - c0;
+                        int sr = Rnd(i0 * dr + i1 * dc) - r0, sc = Rnd(i3 * dr + i4 * dc) - c0;
                         inside = sr >= 0 && sr < h && sc >= 0 && sc < w && mask[sr * w + sc];
                     }
                     if (inside && start == int.MinValue) start = c;

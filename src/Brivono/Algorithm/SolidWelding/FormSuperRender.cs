@@ -25,6 +25,7 @@ namespace Brivono.Algorithm.SolidWelding
             HWin.HMouseDown += new HMouseEventHandler(Super_HMouseDown);
             HWin.HMouseMove += new HMouseEventHandler(Super_HMouseMove);
             HWin.HMouseUp += new HMouseEventHandler(Super_HMouseUp);
+            HWin.KeyDown += (s, e) => Console.WriteLine("DBG keydown " + e.KeyCode); HWin.KeyUp += (s, e) => Console.WriteLine("DBG keyup " + e.KeyCode);
         }
 
         #endregion
@@ -241,6 +242,7 @@ namespace Brivono.Algorithm.SolidWelding
                 transCol = col;
                 if (transRegion == null) transRegion = tempRegion != null ? tempRegion.Clone() : EmptyRegion();
             }
+            Console.WriteLine("DBG down mods=" + Control.ModifierKeys + " paint=" + painting + " CanPaint=" + CanPaint);
             if (IsSubbing) SubDown?.Invoke(row, col);
         }
 
@@ -262,6 +264,7 @@ namespace Brivono.Algorithm.SolidWelding
                     stroke.GenRectangle2(row, col, 0, PaintRadius, PaintRadius);
                 else
                     stroke.GenCircle(row, col, PaintRadius);
+                Console.WriteLine("DBG paint " + row + "," + col + " CanMove=" + CanMove);
                 PaintEvent?.Invoke(stroke);
             }
         }
