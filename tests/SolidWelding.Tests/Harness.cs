@@ -29,23 +29,38 @@ namespace SolidWelding.Tests
         private static readonly HashSet<Form> answered = new HashSet<Form>();
         public static readonly List<string> Boxes = new List<string>();
 
-        static Ui()
+        /// <summary>
+        /// The UI thread starts on first use (not in a static constructor: the thread itself uses
+        /// this class's fields).
+        /// </summary>
+        private static Form Host
         {
-            var ready = new ManualResetEventSlim();
-            var thread = new Thread(() =>
+            get
             {
-                host = new Form { ShowInTaskbar = false };
-                IntPtr handle = host.Handle;
-                var timer = new System.Windows.Forms.Timer { Interval = 50 };
-                timer.Tick += (s, e) => AnswerDialogs();
-                timer.Start();
-                ready.Set();
-                Application.Run();
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            ready.Wait();
+                lock (answers)
+                {
+                    if (host == null)
+                    {
+                        var ready = new ManualResetEventSlim();
+                        var thread = new Thread(() =>
+                        {
+                            var form = new Form { ShowInTaskbar = false };
+                            IntPtr handle = form.Handle;
+                            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                            timer.Tick += (s, e) => AnswerDialogs();
+                            timer.Start();
+                            host = form;
+                            ready.Set();
+                            Application.Run();
+                        });
+                        thread.SetApartmentState(ApartmentState.STA);
+                        thread.IsBackground = true;
+                        thread.Start();
+                        ready.Wait();
+                    }
+                    return host;
+                }
+            }
         }
 
         /// <summary>
@@ -66,7 +81,7 @@ namespace SolidWelding.Tests
         {
             T result = default;
             Exception error = null;
-            host.Invoke((Action)(() =>
+            Host.Invoke((Action)(() =>
             {
                 try { result = f(); }
                 catch (Exception e) { error = e; }
@@ -79,6 +94,15 @@ namespace SolidWelding.Tests
         public static void Run(Action a)
         {
             Run(() => { a(); return 0; });
+        }
+
+        /// <summary>
+        /// Starts work on the UI thread without waiting for it (e.g. a call that opens a window and
+        /// runs until it closes).
+        /// </summary>
+        public static void Post(Action a)
+        {
+            Host.BeginInvoke(a);
         }
 
         public static void WaitFor(Func<bool> condition, int ms = 20000)

@@ -25,7 +25,8 @@ namespace Brivono.Algorithm.SolidWelding
             HWin.HMouseDown += new HMouseEventHandler(Super_HMouseDown);
             HWin.HMouseMove += new HMouseEventHandler(Super_HMouseMove);
             HWin.HMouseUp += new HMouseEventHandler(Super_HMouseUp);
-            HWin.KeyDown += (s, e) => Console.WriteLine("DBG keydown " + e.KeyCode); HWin.KeyUp += (s, e) => Console.WriteLine("DBG keyup " + e.KeyCode);
+            HWin.MouseDown += new MouseEventHandler(HWin_MouseDown);
+            HWin.MouseMove += new MouseEventHandler(HWin_MouseMove);
         }
 
         #endregion
@@ -74,7 +75,7 @@ namespace Brivono.Algorithm.SolidWelding
         private bool painting, roiDragging, translating;
 
         /// <summary>
-        /// 左键按下时的屏幕位置
+        /// 鼠标按下时在窗口中的位置
         /// </summary>
         private Point downPoint;
 
@@ -222,6 +223,20 @@ namespace Brivono.Algorithm.SolidWelding
         }
 
         /// <summary>
+        /// 记录按下位置（先于HMouseDown）；左键拖动超过2像素视为拖动
+        /// </summary>
+        private void HWin_MouseDown(object sender, MouseEventArgs e)
+        {
+            downPoint = e.Location;
+            moved = false;
+        }
+
+        private void HWin_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && (Math.Abs(e.X - downPoint.X) > 2 || Math.Abs(e.Y - downPoint.Y) > 2)) moved = true;
+        }
+
+        /// <summary>
         /// 左键按下（基类已处理完：isDraw为是否抓住ROI）
         /// </summary>
         private void Super_HMouseDown(object sender, HMouseEventArgs e)
@@ -229,8 +244,6 @@ namespace Brivono.Algorithm.SolidWelding
             if (_hImage == null || e.Button != MouseButtons.Left) return;
             int row = (int)e.Y, col = (int)e.X;
             leftDown = true;
-            moved = false;
-            downPoint = Control.MousePosition;
             roiDragging = isDraw;
             // 画笔按住Shift拖动才绘制（与基类一致：Shift时不移动图像）
             painting = !isDraw && CanPaint && !IsReducing && (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
@@ -242,15 +255,12 @@ namespace Brivono.Algorithm.SolidWelding
                 transCol = col;
                 if (transRegion == null) transRegion = tempRegion != null ? tempRegion.Clone() : EmptyRegion();
             }
-            Console.WriteLine("DBG down mods=" + Control.ModifierKeys + " paint=" + painting + " CanPaint=" + CanPaint);
             if (IsSubbing) SubDown?.Invoke(row, col);
         }
 
         private void Super_HMouseMove(object sender, HMouseEventArgs e)
         {
             if (_hImage == null || !leftDown) return;
-            Point p = Control.MousePosition;
-            if (Math.Abs(p.X - downPoint.X) > 2 || Math.Abs(p.Y - downPoint.Y) > 2) moved = true;
             int row = (int)e.Y, col = (int)e.X;
             if (translating)
             {
@@ -264,7 +274,6 @@ namespace Brivono.Algorithm.SolidWelding
                     stroke.GenRectangle2(row, col, 0, PaintRadius, PaintRadius);
                 else
                     stroke.GenCircle(row, col, PaintRadius);
-                Console.WriteLine("DBG paint " + row + "," + col + " CanMove=" + CanMove);
                 PaintEvent?.Invoke(stroke);
             }
         }
