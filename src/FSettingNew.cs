@@ -299,7 +299,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     return;
 
                 string path = dialog.SelectedPath;
-                string[] contents = path.Split('\\');
+                string[] contents = path.Split('\\', '/');
                 int len = contents.Length;
                 // The chosen folder name must have the form "id_model", as written by export; a
                 // name without '_' or with a non-numeric id throws and is reported by the catch
@@ -332,12 +332,12 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 // The copied product.xml keeps its own tuning parameters, but id, materialID, name
                 // and model are taken back from the list entry so the profile list and the folder
                 // stay consistent.
-                p2 = APSerializer.XmlDeserialize<ProductInfo>(p.id.ToString() + "\\product.xml");
+                p2 = APSerializer.XmlDeserialize<ProductInfo>(p.id.ToString() + "/product.xml");
                 p2.id = p.id;
                 p2.materialID = p.materialID;
                 p2.name = p.name;
                 p2.model = p.model;
-                APSerializer.XmlSerialize<ProductInfo>(p2, p.id.ToString() + "\\product.xml");
+                APSerializer.XmlSerialize<ProductInfo>(p2, p.id.ToString() + "/product.xml");
                 this.Cursor = Cursors.Default;
                 AppUtil.ShowInfoTip("文件拷贝完成！");
                 if (BLL.InitCfg())

@@ -22,6 +22,15 @@ namespace Brivono.Algorithm.SolidWelding.UI
         }
 
         /// <summary>
+        /// 步骤1是主窗口打开时的当前步骤（步骤条未切换，不会调用InitProduct），首次显示时加载
+        /// </summary>
+        protected override void OnLoad(System.EventArgs e)
+        {
+            base.OnLoad(e);
+            InitProduct();
+        }
+
+        /// <summary>
         /// 加载建档料型工位1通道a的模板图像 small_a.bmp
         /// </summary>
         public bool InitProduct()

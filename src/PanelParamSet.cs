@@ -416,7 +416,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             {
                 //给Cmd赋值
                 ICmd cmd;
-                string[] name = sPath.Split('\\');
+                string[] name = sPath.Split('\\', '/');
                 string fileName = System.IO.Path.GetFileName(sPath);
                 string filePostfix = System.IO.Path.GetDirectoryName(sPath);
                 string waferTitle = name[name.Length - 2];
@@ -453,7 +453,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     var pattern = sPath.Substring(sPath.Length - 3, 3);
                     for (int i = 0; i < CurrProduct.GetPos(CurPos).ChannelCount; i++)
                     {
-                        result.ImgFiles.Add(filePostfix + "\\" + chipIndexX + "-" + (i + 1) + "-" + chipIndexY + "." + pattern);
+                        result.ImgFiles.Add(filePostfix + "/" + chipIndexX + "-" + (i + 1) + "-" + chipIndexY + "." + pattern);
                     }
                 }
                 // The chip number is both the Cmds key and the entry appended to ListImgIndex,
@@ -726,7 +726,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             {
                 cmd.Dispose();
                 cmd = null;
-                Cmds.Remove(ListImgIndex[nImgIndex]);
+                Cmds.Remove(result.BigIndex);
             }
             if (bShow)
             {

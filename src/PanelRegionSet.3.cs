@@ -399,12 +399,12 @@ namespace Brivono.Algorithm.SolidWelding.UI
 
         private void bnCustom_Click(object sender, EventArgs e)
         {
-            // Indices 1 to 3 exist only after a three-channel refresh, which fills eight images. A
-            // single-channel image gives only one.
+            // Indices 2 to 4 (R, G, B) exist only after a three-channel refresh, which fills eight
+            // images. A single-channel image gives only one.
             if (SpaceImages != null && SpaceImages.Count > 3)
             {
                 FCustomRGB f = new FCustomRGB();
-                f.InitData(SpaceImages[1], SpaceImages[2], SpaceImages[3]);
+                f.InitData(SpaceImages[2], SpaceImages[3], SpaceImages[4]);
                 f.ShowDialog();
             }
             else

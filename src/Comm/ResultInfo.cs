@@ -22,11 +22,11 @@ namespace Brivono.Algorithm.Comm
         public event InspectDoneHandler InspectDoneEvent;
 
         /// <summary>
-        /// Raised by the inspection worker when the command is done.
+        /// Raised by the inspection worker when the command is done, with the worker's result.
         /// </summary>
-        public void InspectDone(int index)
+        public void InspectDone(int index, ResultInfo done)
         {
-            InspectDoneEvent?.Invoke(index, result);
+            InspectDoneEvent?.Invoke(index, done);
         }
 
         public void Dispose()

@@ -23,7 +23,9 @@ namespace Brivono.Algorithm.SolidWelding
 {
     /// <summary>
     /// Inspection worker: each command is processed on a thread-pool thread and its InspectDone is
-    /// raised on the thread (synchronization context) that queued it.
+    /// raised on the thread (synchronization context) that queued it, with a result of the
+    /// worker's own: the command's data and copies of its images, so whoever shows or disposes the
+    /// result leaves the command's images for the next run.
     /// </summary>
     public class ChipWorkProcess
     {
@@ -78,11 +80,21 @@ namespace Brivono.Algorithm.SolidWelding
                 {
                     // A command disposed meanwhile gets no event.
                     if (cmd.result != result) return;
-                    result.SpaceImgs = output.SpaceImgs;
-                    result.SmallsByRow = output.SmallsByRow;
-                    result.FindTime = output.FindTime;
-                    result.ProcTime = output.ProcTime;
-                    cmd.InspectDone(index);
+                    cmd.InspectDone(index, new ResultInfo
+                    {
+                        ImgFiles = result.ImgFiles,
+                        Imgs = output.Imgs,
+                        SpaceImgs = output.SpaceImgs,
+                        SmallsByRow = output.SmallsByRow,
+                        BigIndex = result.BigIndex,
+                        Pos = result.Pos,
+                        needShow = result.needShow,
+                        WaferTitle = result.WaferTitle,
+                        IsCenter = result.IsCenter,
+                        CmdIndex = result.CmdIndex,
+                        FindTime = output.FindTime,
+                        ProcTime = output.ProcTime,
+                    });
                 };
                 if (context != null) context.Post(done, null);
                 else done(null);
@@ -92,6 +104,7 @@ namespace Brivono.Algorithm.SolidWelding
         /// <summary>Results are gathered here and handed to the command on the caller's thread.</summary>
         private class Output
         {
+            public List<HImage> Imgs;
             public List<List<HImage>> SpaceImgs;
             public Dictionary<int, SmallInfoMap> SmallsByRow;
             public long FindTime;
@@ -104,7 +117,8 @@ namespace Brivono.Algorithm.SolidWelding
             PositionInfo pos = product.GetPos(posNo);
             string dir = product.id + "/Pos" + posNo + "/";
 
-            output.SpaceImgs = result.Imgs.Select(SpaceImages).ToList();
+            output.Imgs = result.Imgs.Select(i => i.Clone()).ToList();
+            output.SpaceImgs = output.Imgs.Select(SpaceImages).ToList();
 
             // Part pose: fine model of channel 0, else the model pose.
             double row = At(pos.ModelRows, 0), col = At(pos.ModelCols, 0), angle = At(pos.ModelAngles, 0);

@@ -2,8 +2,10 @@
 // UITreeView, UIIntegerUpDown and UIDoubleUpDown, written for this program on top of the WinForms
 // controls.
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Sunny.UI
@@ -59,6 +61,18 @@ namespace Sunny.UI
     {
         public Color FillColor { get; set; }
         public ContentAlignment TextAlignment { get; set; }
+
+        /// <summary>
+        /// WinForms on Windows raises no AfterSelect while Nodes.Clear() empties the tree; Mono
+        /// selects a neighbour of the removed selected node there and raises it, before the caller
+        /// has refilled the data its nodes stand for. The stand-in keeps the Windows behaviour.
+        /// </summary>
+        protected override void OnAfterSelect(TreeViewEventArgs e)
+        {
+            if (new StackTrace().GetFrames().Any(f => f.GetMethod()?.DeclaringType == typeof(TreeNodeCollection) && f.GetMethod().Name == "Clear"))
+                return;
+            base.OnAfterSelect(e);
+        }
     }
 
     /// <summary>

@@ -51,7 +51,10 @@ namespace SolidWelding.Tests
                             timer.Start();
                             host = form;
                             ready.Set();
-                            Application.Run();
+                            // Mono ends this loop too when a nested Application.Run(form) ends
+                            // (the start test runs Program.Main here), so it starts again.
+                            while (true)
+                                Application.Run();
                         });
                         thread.SetApartmentState(ApartmentState.STA);
                         thread.IsBackground = true;

@@ -301,8 +301,9 @@ namespace Brivono.Algorithm.SolidWelding
                     roiDragging = false;
                     if (DrawROI != null) DrawUp?.Invoke(DrawROI.getRegion());
                 }
-                else if (!moved && SmallsByRow != null && SmallsByRow.Count > 0)
+                else if (!moved && !IsSelectSmall && SmallsByRow != null && SmallsByRow.Count > 0)
                 {
+                    // In single-select mode the click selects a part (base class) instead.
                     ProcUp?.Invoke(CurrProduct);
                 }
             }
