@@ -189,10 +189,12 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     // This builds a rigid transform from the region pose (reference pose plus the
                     // region's own offset) to the template pose. It places the saved region in the
                     // frame of the small_ image shown below.
+                    // Chip nodes come first in the tree and have no offsets; region nodes follow them.
+                    RegionInfo reg = currRegionIDs[currChannelID] < chipRegionCount ? new RegionInfo() : CurrProduct.GetPos(CurPos).MulRegions[currChannelID][currRegionIDs[currChannelID] - chipRegionCount];
                     HomMat2DIdentity.VectorAngleToRigid(
-                    CurrProduct.GetPos(CurPos).RegionModelRows[currChannelID] + CurrProduct.GetPos(CurPos).MulRegions[currChannelID][currRegionIDs[currChannelID]].OffsetRow,
-                    CurrProduct.GetPos(CurPos).RegionModelCols[currChannelID] + CurrProduct.GetPos(CurPos).MulRegions[currChannelID][currRegionIDs[currChannelID]].OffsetCol,
-                    CurrProduct.GetPos(CurPos).RegionModelAngles[currChannelID] + CurrProduct.GetPos(CurPos).MulRegions[currChannelID][currRegionIDs[currChannelID]].OffsetAngle,
+                    CurrProduct.GetPos(CurPos).RegionModelRows[currChannelID] + reg.OffsetRow,
+                    CurrProduct.GetPos(CurPos).RegionModelCols[currChannelID] + reg.OffsetCol,
+                    CurrProduct.GetPos(CurPos).RegionModelAngles[currChannelID] + reg.OffsetAngle,
                      CurrProduct.GetPos(CurPos).ModelRows[currChannelID], CurrProduct.GetPos(CurPos).ModelCols[currChannelID],
                      CurrProduct.GetPos(CurPos).ModelAngles[currChannelID]);
 

@@ -51,6 +51,13 @@ namespace Brivono.Algorithm.Comm
         /// </summary>
         private static void ShowTip(string text, Color color)
         {
+            // A tip asked for on a worker thread is shown by the UI thread, which runs its timer.
+            Form main = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+            if (main != null && main.InvokeRequired)
+            {
+                main.BeginInvoke((Action)(() => ShowTip(text, color)));
+                return;
+            }
             AppLog.Info(text);
             var tip = new TipForm();
             tip.Text = text;

@@ -28,6 +28,10 @@ namespace SolidWelding.Tests
         private static readonly Queue<object> answers = new Queue<object>();
         private static readonly HashSet<Form> answered = new HashSet<Form>();
         public static readonly List<string> Boxes = new List<string>();
+        /// <summary>
+        /// Exceptions that escaped the program's event handlers on the UI thread.
+        /// </summary>
+        public static readonly List<Exception> Errors = new List<Exception>();
 
         /// <summary>
         /// The UI thread starts on first use (not in a static constructor: the thread itself uses
@@ -49,6 +53,7 @@ namespace SolidWelding.Tests
                             var timer = new System.Windows.Forms.Timer { Interval = 50 };
                             timer.Tick += (s, e) => AnswerDialogs();
                             timer.Start();
+                            Application.ThreadException += (s, e) => Errors.Add(e.Exception);
                             host = form;
                             ready.Set();
                             // Mono ends this loop too when a nested Application.Run(form) ends
@@ -124,6 +129,7 @@ namespace SolidWelding.Tests
             lock (answers)
                 answers.Clear();
             Boxes.Clear();
+            Errors.Clear();
         }
 
         private static void AnswerDialogs()
@@ -264,6 +270,7 @@ namespace SolidWelding.Tests
         {
             Ui.Answer(DialogResult.Yes);
             Ui.Run(() => f.Close());
+            Assert.True(Ui.Errors.Count == 0, string.Join("\n", Ui.Errors));
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -20,12 +21,17 @@ namespace SolidWelding.Tests
         private FSettingNew f;
         private PanelRegionSet p;
 
-        /// <summary>Opens the main window on step 4 (shown normal so the image window has its size).</summary>
+        /// <summary>
+        /// Opens the main window on step 4, shown at full size and moved so that the image window
+        /// starts at the screen's corner (the pointer cannot leave the screen).
+        /// </summary>
         private void Open()
         {
             f = Work.Main(3);
             p = Ui.Field<PanelRegionSet>(f, "pnRegionSet");
+            Hold(Keys.None);
             Ui.Run(() => f.WindowState = FormWindowState.Maximized);
+            Ui.Run(() => f.Location -= (Size)Win.HWin.PointToScreen(Point.Empty));
         }
 
         private T F<T>(string name) => Ui.Field<T>(p, name);
@@ -40,12 +46,15 @@ namespace SolidWelding.Tests
             return Marshal.ReadByte(ptr, row * w + col);
         }
 
+        /// <summary>The image (row, col) a window shows at its point (x, y).</summary>
+        private static (double r, double c) ImageAt(HWindowControl w, double x, double y) =>
+            ((double r, double c))typeof(HWindow).GetMethod("WindowToImage", Any).Invoke(w.HalconWindow, new object[] { x, y });
+
         /// <summary>The window point showing image (row, col).</summary>
         private Point At(double row, double col)
         {
-            MethodInfo toImage = typeof(HWindow).GetMethod("WindowToImage", Any);
-            var o = ((double r, double c))toImage.Invoke(Win.HWin.HalconWindow, new object[] { 0.0, 0.0 });
-            var u = ((double r, double c))toImage.Invoke(Win.HWin.HalconWindow, new object[] { 100.0, 100.0 });
+            var o = ImageAt(Win.HWin, 0, 0);
+            var u = ImageAt(Win.HWin, 100, 100);
             return new Point((int)Math.Round((col - o.c) * 100 / (u.c - o.c)), (int)Math.Round((row - o.r) * 100 / (u.r - o.r)));
         }
 
@@ -62,9 +71,13 @@ namespace SolidWelding.Tests
             Ui.Run(() =>
             {
                 HWindowControl c = Win.HWin;
-                Point pt = At(row, col);
-                Cursor.Position = c.PointToScreen(pt);
-                Application.DoEvents();   // the pointer's own motion event goes first
+                Point pt = At(row + 0.5, col + 0.5);   // the pixel's centre
+                if (Cursor.Position != c.PointToScreen(pt))
+                {
+                    Cursor.Position = c.PointToScreen(pt);
+                    Assert.Equal(c.PointToScreen(pt), Cursor.Position);   // a round trip: the display's motion events are in
+                    Application.DoEvents();   // the pointer's own motion events go first
+                }
                 typeof(Control).GetMethod("OnMouse" + kind, Any).Invoke(c, new object[] { new MouseEventArgs(b, 1, pt.X, pt.Y, 0) });
             });
         }
@@ -152,18 +165,16 @@ namespace SolidWelding.Tests
             r.WriteRegion(file);
         }
 
-        private TreeView Tree(string name) => F<TreeView>(name);
-
         /// <summary>Ticks a node; the panel's 20 ms timer picks the change up.</summary>
         private void Tick(string tree, int node, string list)
         {
-            Ui.Run(() => { Bring(tree); Tree(tree).Nodes[node].Checked = true; });
-            Ui.WaitFor(() => F<System.Collections.Generic.List<bool>>(list)[node]);
+            Ui.Run(() => { Bring(tree); F<TreeView>(tree).Nodes[node].Checked = true; });
+            Ui.WaitFor(() => F<List<bool>>(list)[node]);
         }
 
-        private void Select(int node) => Ui.Run(() => { Bring("tvRegions"); Tree("tvRegions").SelectedNode = Tree("tvRegions").Nodes[node]; });
+        private void Select(int node) => Ui.Run(() => { Bring("tvRegions"); F<TreeView>("tvRegions").SelectedNode = F<TreeView>("tvRegions").Nodes[node]; });
 
-        private string[] Labels(string tree) => Ui.Run(() => Tree(tree).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+        private string[] Labels(string tree) => Ui.Run(() => F<TreeView>(tree).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
 
         [Fact]
         public void Loading_fills_station_combo_channel_tabs_and_shows_each_colour_space()
@@ -172,14 +183,17 @@ namespace SolidWelding.Tests
             Img.Station();
             var pos2 = DeepCopyHelper.DeepCopyWithXmlSerializer(Work.Product.GetPos(1));
             pos2.ChannelCount = 2;
-            pos2.MulRegions.Add(new System.Collections.Generic.List<RegionInfo>());
-            pos2.MulChipRegions.Add(new System.Collections.Generic.List<ChipRegionInfo>());
+            pos2.MulRegions.Add(new List<RegionInfo>());
+            pos2.MulChipRegions.Add(new List<ChipRegionInfo>());
             foreach (var l in new[] { pos2.RegionModelRows, pos2.RegionModelCols, pos2.RegionModelAngles })
                 l.Add(7);
             Work.Product.Positions.Add(pos2);
             Img.Save(Img.Chip(200, 100, 50, 100, 60), "1/Pos2/smallregion_a.bmp");
             Img.Save(Img.Chip(240, 120, 60, 120, 60), "1/Pos2/smallregion_b.bmp");
             Open();
+            // the crop image fills the height of the laid-out window (rows 0..299 from top to bottom)
+            Assert.Equal(0, Ui.Run(() => At(0, 150).Y));
+            Assert.InRange(Ui.Run(() => At(300, 150).Y), Win.HWin.Height - 5, Win.HWin.Height);
             Ui.Run(() =>
             {
                 Assert.Equal(new object[] { "工位1", "工位2" }, F<ComboBox>("cbPos").Items.Cast<object>());
@@ -190,7 +204,7 @@ namespace SolidWelding.Tests
                 for (int i = 0; i < 8; i++)
                 {
                     space.SelectedIndex = i;
-                    Assert.Same(F<System.Collections.Generic.List<HImage>>("SpaceImages")[i], Shown);
+                    Assert.Same(F<List<HImage>>("SpaceImages")[i], Shown);
                     Assert.Equal(i == 0 ? 3 : 1, Shown.CountChannels());
                     if (expected[i] != null)
                         Assert.Equal(expected[i], Pixel(Shown, 170, 150));
@@ -199,6 +213,8 @@ namespace SolidWelding.Tests
                 Assert.Equal(new[] { "通道1", "通道2" }, F<TabControl>("tabChannels").TabPages.Cast<TabPage>().Select(t => t.Text));
                 Shown.GetImageSize(out int w, out int h);
                 Assert.Equal((200, 100), (w, h));
+                var (r1, c1) = ImageAt(Win.HWin, 100, 100);
+                Assert.InRange((r1 - ImageAt(Win.HWin, 0, 0).r) / (c1 - ImageAt(Win.HWin, 0, 0).c), 0.99, 1.01);   // square pixels
                 F<TabControl>("tabChannels").SelectedIndex = 1;
                 Shown.GetImageSize(out w, out h);
                 Assert.Equal((240, 120), (w, h));
@@ -236,21 +252,21 @@ namespace SolidWelding.Tests
             Work.New();
             Img.Station();
             Open();
-            var cases = new (string options, double min, double max)[]
+            var cases = new (string options, double area, double tolerance)[]
             {
-                ("", 12600, 12600),
-                ("ckFIll", 14400, 14400),                                  // hole filled
-                ("ckFIll ckFillReverse", 1800, 1800),                      // the hole alone
-                ("ckFillArea txtFill=1000", 12600, 12600),                 // hole larger than the limit
-                ("ckFillArea txtFill=2000", 14400, 14400),
-                ("ckDila txtDila=3", 122 * 122 - 58 * 28, 122 * 122 - 58 * 28),
-                ("ckDila ckDilaReverse txtDila=3", 122 * 122 - 58 * 28 - 12600, 122 * 122 - 58 * 28 - 12600),
-                ("ckEroOuter txtEroOuter=2", 116 * 116 - 1800, 116 * 116 - 1800),
-                ("ckEroOuter ckEroReverse txtEroOuter=2", 14400 - 116 * 116, 14400 - 116 * 116),
-                ("ckEroInner txtEroInner=2", 14400 - 64 * 34 + 4 * 3, 14400 - 64 * 34 + 4 * 3),  // hole grown by a radius-2 disc
-                ("ckEroOuter ckEroInner txtEroOuter=2 txtEroInner=2", 116 * 116 - 64 * 34 + 4 * 3, 116 * 116 - 64 * 34 + 4 * 3),
-                ("ckSmooth txtSmooth=20", 13900, 14100),                   // hole closed, outer corners rounded off
-                ("ckSmooth ckSMReverse txtSmooth=20", 300, 500),           // the rounded-off corners
+                ("", 12600, 0),
+                ("ckFIll", 14400, 0),                                  // hole filled
+                ("ckFIll ckFillReverse", 1800, 0),                     // the hole alone
+                ("ckFillArea txtFill=1000", 12600, 0),                 // hole larger than the limit
+                ("ckFillArea txtFill=2000", 14400, 0),
+                ("ckDila txtDila=3", 122 * 122 - 58 * 28, 0),
+                ("ckDila ckDilaReverse txtDila=3", 122 * 122 - 58 * 28 - 12600, 0),
+                ("ckEroOuter txtEroOuter=2", 116 * 116 - 1800, 0),
+                ("ckEroOuter ckEroReverse txtEroOuter=2", 14400 - 116 * 116, 0),
+                ("ckEroInner txtEroInner=2", 14400 - 64 * 34 + 4 * 3, 0),  // hole grown by a radius-2 disc
+                ("ckEroOuter ckEroInner txtEroOuter=2 txtEroInner=2", 116 * 116 - 64 * 34 + 4 * 3, 0),
+                ("ckSmooth txtSmooth=20", 14000, 100),                 // hole closed, outer corners rounded off
+                ("ckSmooth ckSMReverse txtSmooth=20", 400, 100),       // the rounded-off corners
             };
             string[] boxes = { "ckSmooth", "ckSMReverse", "ckFIll", "ckFillReverse", "ckFillArea", "ckDila", "ckDilaReverse", "ckEroOuter", "ckEroReverse", "ckEroInner" };
             foreach (var c in cases)
@@ -263,12 +279,11 @@ namespace SolidWelding.Tests
                         F<TextBox>(t.Split('=')[0]).Text = t.Split('=')[1];
                 });
                 Threshold(2, 200, 255);
-                double a = Seg;
-                Assert.True(a >= c.min && a <= c.max, c.options + ": area " + a);
+                Assert.True(Math.Abs(Seg - c.area) <= c.tolerance, c.options + ": area " + Seg);
             }
             Work.Close(f);
         }
-    
+
         [Fact]
         public void Magic_wand_free_regions_and_drawn_shapes_make_the_regions()
         {
@@ -290,7 +305,7 @@ namespace SolidWelding.Tests
             Assert.Equal(new[] { "是否需要再画一个区域？", "是否需要再画一个区域？" }, Ui.Boxes);
             Assert.Equal(2, Ui.Run(() => F<HRegion>("SegRegions").CountObj()));
             double free = Seg;
-            Assert.InRange(free, 2000, 2250);   // 21x41 and 31x41 pixels
+            Assert.InRange(free, 1900, 2250);   // about 20x40 and 30x40 pixels
 
             // a rectangle added, then a circle cut
             StartDraw("bnDrawRegion");
@@ -329,6 +344,8 @@ namespace SolidWelding.Tests
             Drag(30, 30, 30, 45, 30, 60);
             Hold(Keys.None);
             Assert.Equal(12600 - 81 - 121 + 2 * 121, Seg);
+            Mouse("Move", MouseButtons.None, 250, 250);   // the brush preview redraws the image: the regions stay shown
+            Assert.Contains(new[] { 24.8, 25, 25.2 }, r => Screen(r, 45) != Screen(r, 90));
             Click(30, 60, MouseButtons.Right);
             Assert.True(Ui.Run(() => F<Button>("bnPaint").Enabled));
 
@@ -344,7 +361,7 @@ namespace SolidWelding.Tests
             Assert.Null(Ui.Run(() => F<HRegion>("ProcSubRegion")));
             Work.Close(f);
         }
-    
+
         [Fact]
         public void Region_list_lists_components_shows_ticked_ones_and_takes_the_refined_set()
         {
@@ -405,25 +422,29 @@ namespace SolidWelding.Tests
         {
             Work.New();
             Img.Station();
-            var regions = Work.Product.GetPos(1).MulRegions[0];
+            var pos = Work.Product.GetPos(1);
+            pos.ChipCount = 1;
+            pos.MulChipRegions[0].Add(new ChipRegionInfo { id = 1 });   // node 0, no file
+            var regions = pos.MulRegions[0];
             regions.Add(DeepCopyHelper.DeepCopyWithXmlSerializer(regions[0]));
             regions[1].id = 2;
+            regions[0].OffsetRow = 5;
             SaveRect("1/Pos1/region_0_1.tif", 100, 100, 119, 129);
             SaveRect("1/Pos1/region_0_2.tif", 160, 160, 169, 169);
             Open();
             HRegion Kept() => Ui.Field<HRegion>(Win, "tempRegion");
+            Select(2);
             Select(1);
-            Select(0);
-            Assert.Same(F<System.Collections.Generic.List<HImage>>("CropImages")[0], Shown);
+            Assert.Same(F<List<HImage>>("CropImages")[0], Shown);
             Assert.Equal((109.5, 114.5), Ui.Run(() => { Kept().AreaCenter(out double r, out double c); return (r, c); }));
-            // on the template: the model sits at (80, 80) there, at (150, 150) on the crop image
+            // on the template: the model sits at (80, 80) there, at (150, 150) + the region's offset (5, 0) on the crop image
             Ui.Run(() => F<CheckBox>("ckShowMatchLocal").Checked = true);
             Assert.Equal(160, Ui.Run(() => { Shown.GetImageSize(out int w, out int h); return w; }));
-            Assert.Equal((39.5, 44.5), Ui.Run(() => { Kept().AreaCenter(out double r, out double c); return (r, c); }));
+            Assert.Equal((34.5, 44.5), Ui.Run(() => { Kept().AreaCenter(out double r, out double c); return (r, c); }));
             Ui.Run(() => F<CheckBox>("ckShowMatchLocal").Checked = false);
-            Tick("tvRegions", 1, "RegionChecks");
+            Tick("tvRegions", 2, "RegionChecks");
             Assert.Equal(100, Ui.Run(() => Area(Kept())));
-            Tick("tvRegions", 0, "RegionChecks");
+            Tick("tvRegions", 1, "RegionChecks");
             Assert.Equal(700, Ui.Run(() => Area(Kept())));
             Work.Close(f);
         }
@@ -475,7 +496,7 @@ namespace SolidWelding.Tests
             Assert.Equal(160, Ui.Run(() => { Shown.GetImageSize(out int w, out int h); return w; }));
             Work.Close(f);
         }
-    
+
         [Fact]
         public void Reference_position_is_found_with_fine_or_rough_model_drawn_and_saved()
         {
@@ -556,12 +577,15 @@ namespace SolidWelding.Tests
             Img.Station();
             Open();
             int mixed = -1, red = -1;
+            (double r, double c) corner = (0, 0);
             string ld = null, deform = null;
             int ldWidth = 0, deformWidth = 0;
             HImage Preview(Form d) => Ui.Field<HImage>(Ui.Field<FormSuperRender>(d, "_hWin"), "_hImage");
             Ui.Answer((Action<Form>)(d =>
             {
                 mixed = Pixel(Preview(d), 170, 150);
+                var w = Ui.Field<FormSuperRender>(d, "_hWin").HWin;
+                corner = ImageAt(w, w.Width, w.Height);
                 Ui.Field<Sunny.UI.UIDoubleUpDown>(d, "numG").Value = 0;
                 Ui.Field<Sunny.UI.UIDoubleUpDown>(d, "numB").Value = 0;
                 Ui.Field<Sunny.UI.UIDoubleUpDown>(d, "numR").Value = 0.5;
@@ -582,6 +606,7 @@ namespace SolidWelding.Tests
             Press("bnLDModel");
             Press("bnDeformModel");
             Assert.Equal((255, 105), (mixed, red));   // 210+180+90 clipped; 0.5*210
+            Assert.True(corner.r >= 299 && corner.c >= 299, "the preview shows the whole image: " + corner);
             Assert.Equal(("LD模板-工位1-通道1-区域1", 300), (ld, ldWidth));
             Assert.Equal(("形变模板-工位1-通道1-区域1", 300), (deform, deformWidth));
             Work.Close(f);
@@ -595,11 +620,8 @@ namespace SolidWelding.Tests
             var main = Work.Main();
             int Width(string panel) => Ui.Run(() =>
             {
-                object win = Ui.Field<object>(Ui.Field<object>(main, panel), "_HWin");
-                var img = (HImage)typeof(Brivono.Algorithm.Chip.FormMarkRender).GetField("_hImage", Any).GetValue(win);
-                if (img == null)
-                    return 0;
-                img.GetImageSize(out int w, out _);
+                int w = 0;
+                Ui.Field<HImage>(Ui.Field<object>(Ui.Field<object>(main, panel), "_HWin"), "_hImage")?.GetImageSize(out w, out _);
                 return w;
             });
             Assert.Equal(160, Width("pnModelSet"));

@@ -228,7 +228,7 @@ namespace Brivono.Algorithm.Chip
         /// <summary>
         /// 图像的显示比例列表
         /// </summary>
-        private const int DEFAULT_SCEAL_INDEX = 9;
+        private const int DEFAULT_SCEAL_INDEX = 7;
         private const int SCEAL_MAX_COUNT = 18;
 
         /// <summary>
@@ -1429,9 +1429,8 @@ namespace Brivono.Algorithm.Chip
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(0f, 0f, 1f, 1f);
-                        // DEFAULT_SCEAL_INDEX points to a level of 2.0 in _scale_level, not 1.0,
-                        // so a forced layout starts at that level's multiple of the base
-                        // rectangle.
+                        // DEFAULT_SCEAL_INDEX points to the level 1.0 in _scale_level, the base
+                        // rectangle itself.
                         _scale_index = DEFAULT_SCEAL_INDEX;
                     }
                     else

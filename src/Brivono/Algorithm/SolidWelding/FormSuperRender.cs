@@ -22,6 +22,8 @@ namespace Brivono.Algorithm.SolidWelding
         /// </summary>
         public FormSuperRender()
         {
+            // 首张图像按默认显示方式适配窗口（否则缩放级别停在最小一级，窗口一变大小图像即放大16倍）
+            IsFirst = true;
             HWin.HMouseDown += new HMouseEventHandler(Super_HMouseDown);
             HWin.HMouseMove += new HMouseEventHandler(Super_HMouseMove);
             HWin.HMouseUp += new HMouseEventHandler(Super_HMouseUp);
@@ -118,16 +120,25 @@ namespace Brivono.Algorithm.SolidWelding
 
         public override void SetHImage(HImage imgGrab, bool isOImage = false, bool isSImage = false)
         {
+            // 显示区域按图像比例保存：换上尺寸不同的图像时按当前显示方式重新适配，否则图像被拉伸
+            bool refit = imgGrab != null && imgGrab.IsInitialized() && _hImage != null && _hImage.IsInitialized() && SizeOf(imgGrab) != SizeOf(_hImage);
             drawDepth++;
             try
             {
                 base.SetHImage(imgGrab, isOImage, isSImage);
+                if (refit) SetShowImageType(ShowImageType, true);
             }
             finally
             {
                 drawDepth--;
             }
             if (drawDepth == 0 && imgGrab != null) DrawOverlays();
+        }
+
+        private static Size SizeOf(HImage image)
+        {
+            image.GetImageSize(out int w, out int h);
+            return new Size(w, h);
         }
 
         /// <summary>
@@ -165,6 +176,13 @@ namespace Brivono.Algorithm.SolidWelding
                 win.SetLineWidth(1);
                 win.SetDraw("margin");
                 bool drawn = false;
+                HRegion trans = transMoving ?? transRegion;
+                // DispObj(..., isStay)保留的区域在重绘图像（平移、缩放、画笔/橡皮擦预览）后继续显示；平移区域时显示移动中的区域
+                if (tempRegion != null && tempRegion.IsInitialized() && !(canTranslate && trans != null))
+                {
+                    win.SetColored(12);
+                    win.DispObj(tempRegion);
+                }
                 if (SmallsByRow != null && SmallsByRow.Count > 0)
                 {
                     int okID = CurrProduct != null ? CurrProduct.OKClassID() : 0;
@@ -190,7 +208,6 @@ namespace Brivono.Algorithm.SolidWelding
                         drawn = true;
                     }
                 }
-                HRegion trans = transMoving ?? transRegion;
                 if (canTranslate && trans != null)
                 {
                     win.SetColor("yellow");
