@@ -1,49 +1,12 @@
-using System;
-using System.Windows.Forms;
-using HalconDotNet;
-using Sunny.UI;
-
 namespace Brivono.Algorithm.SolidWelding.UI
 {
     /// <summary>
     /// 形变模板：显示当前工位、通道、区域的截图
     /// </summary>
-    public class FDeformModel : UIForm
+    public class FDeformModel : FModelView
     {
-        /// <summary>
-        /// 工位、通道、区域编号（从1开始）
-        /// </summary>
         public int PosIndex { get; set; } = 1;
-        public int ChannelIndex { get; set; } = 1;
-        public int RegionIndex { get; set; } = 1;
-
-        private FormSuperRender _hWin;
-
-        public FDeformModel()
-        {
-            this.Size = new System.Drawing.Size(800, 600);
-            this.StartPosition = FormStartPosition.CenterParent;
-            _hWin = new FormSuperRender();
-            _hWin.Dock = DockStyle.Fill;
-            this.Controls.Add(_hWin);
-        }
-
-        public void SetHImage(HImage img)
-        {
-            _hWin.IsFirst = true;
-            _hWin.SetHImage(img, false, false);
-        }
-
-        protected override void OnShown(EventArgs e)
-        {
-            this.Text = "形变模板-工位" + PosIndex + "-通道" + ChannelIndex + "-区域" + RegionIndex;
-            base.OnShown(e);
-        }
-
-        protected override void OnFormClosed(FormClosedEventArgs e)
-        {
-            _hWin.DisposeObj();
-            base.OnFormClosed(e);
-        }
+        protected override string Title => "形变模板";
+        protected override int Pos => PosIndex;
     }
 }

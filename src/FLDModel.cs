@@ -6,20 +6,16 @@ using Sunny.UI;
 namespace Brivono.Algorithm.SolidWelding.UI
 {
     /// <summary>
-    /// LD模板：显示当前工位、通道、区域的颜色空间图
+    /// 模板窗口：在FormSuperRender中显示给定图像，标题写明工位、通道、区域（均从1开始）
     /// </summary>
-    public class FLDModel : UIForm
+    public abstract class FModelView : UIForm
     {
-        /// <summary>
-        /// 工位、通道、区域编号（从1开始）
-        /// </summary>
-        public int CurPos { get; set; } = 1;
         public int ChannelIndex { get; set; } = 1;
         public int RegionIndex { get; set; } = 1;
 
         private FormSuperRender _hWin;
 
-        public FLDModel()
+        protected FModelView()
         {
             this.Size = new System.Drawing.Size(800, 600);
             this.StartPosition = FormStartPosition.CenterParent;
@@ -27,6 +23,12 @@ namespace Brivono.Algorithm.SolidWelding.UI
             _hWin.Dock = DockStyle.Fill;
             this.Controls.Add(_hWin);
         }
+
+        /// <summary>
+        /// 标题前缀与工位编号
+        /// </summary>
+        protected abstract string Title { get; }
+        protected abstract int Pos { get; }
 
         public void SetHImage(HImage img)
         {
@@ -36,7 +38,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
 
         protected override void OnShown(EventArgs e)
         {
-            this.Text = "LD模板-工位" + CurPos + "-通道" + ChannelIndex + "-区域" + RegionIndex;
+            this.Text = Title + "-工位" + Pos + "-通道" + ChannelIndex + "-区域" + RegionIndex;
             base.OnShown(e);
         }
 
@@ -45,5 +47,15 @@ namespace Brivono.Algorithm.SolidWelding.UI
             _hWin.DisposeObj();
             base.OnFormClosed(e);
         }
+    }
+
+    /// <summary>
+    /// LD模板：显示当前工位、通道、区域的颜色空间图
+    /// </summary>
+    public class FLDModel : FModelView
+    {
+        public int CurPos { get; set; } = 1;
+        protected override string Title => "LD模板";
+        protected override int Pos => CurPos;
     }
 }

@@ -91,6 +91,7 @@ namespace SolidWelding.Tests
             Exception error = null;
             Host.Invoke((Action)(() =>
             {
+                WinFormsContext();
                 try { result = f(); }
                 catch (Exception e) { error = e; }
             }));
@@ -110,7 +111,17 @@ namespace SolidWelding.Tests
         /// </summary>
         public static void Post(Action a)
         {
-            Host.BeginInvoke(a);
+            Host.BeginInvoke((Action)(() => { WinFormsContext(); a(); }));
+        }
+
+        /// <summary>
+        /// Mono drops the thread's WinForms synchronization context when a nested
+        /// Application.Run ends; the program's code (and the worker it starts) relies on it.
+        /// </summary>
+        private static void WinFormsContext()
+        {
+            if (!(SynchronizationContext.Current is WindowsFormsSynchronizationContext))
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         }
 
         public static void WaitFor(Func<bool> condition, int ms = 20000)
@@ -189,12 +200,22 @@ namespace SolidWelding.Tests
 
         public static T Field<T>(object o, string name)
         {
-            return (T)o.GetType().GetField(name, Any).GetValue(o);
+            return (T)FieldInfo(o, name).GetValue(o);
         }
 
         public static void SetField(object o, string name, object value)
         {
-            o.GetType().GetField(name, Any).SetValue(o, value);
+            FieldInfo(o, name).SetValue(o, value);
+        }
+
+        private static FieldInfo FieldInfo(object o, string name)
+        {
+            for (Type t = o.GetType(); ; t = t.BaseType)
+            {
+                var field = t.GetField(name, Any);
+                if (field != null)
+                    return field;
+            }
         }
 
         public static object Call(object o, string method, params object[] args)
