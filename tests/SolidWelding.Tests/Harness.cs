@@ -224,6 +224,24 @@ namespace SolidWelding.Tests
         }
 
         /// <summary>
+        /// The image (row, col) that an image window shows at its point (x, y).
+        /// </summary>
+        public static (double r, double c) ImageAt(HalconDotNet.HWindowControl w, double x, double y)
+        {
+            return ((double r, double c))typeof(HalconDotNet.HWindow).GetMethod("WindowToImage", Any).Invoke(w.HalconWindow, new object[] { x, y });
+        }
+
+        /// <summary>
+        /// The point of an image window that shows image (row, col).
+        /// </summary>
+        public static Point WindowAt(HalconDotNet.HWindowControl w, double row, double col)
+        {
+            var o = ImageAt(w, 0, 0);
+            var u = ImageAt(w, 100, 100);
+            return new Point((int)Math.Round((col - o.c) * 100 / (u.c - o.c)), (int)Math.Round((row - o.r) * 100 / (u.r - o.r)));
+        }
+
+        /// <summary>
         /// Clicks a button of a shown control as a user would (nothing happens when it is disabled).
         /// </summary>
         public static void Click(object o, string button)

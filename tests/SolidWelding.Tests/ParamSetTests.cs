@@ -73,10 +73,7 @@ namespace SolidWelding.Tests
                 Ui.Run(() =>
                 {
                     HWindowControl c = Win.HWin;
-                    var toImage = typeof(HWindow).GetMethod("WindowToImage", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-                    var o = ((double r, double c))toImage.Invoke(c.HalconWindow, new object[] { 0.0, 0.0 });
-                    var u = ((double r, double c))toImage.Invoke(c.HalconWindow, new object[] { 100.0, 100.0 });
-                    var pt = new Point((int)Math.Round((col - o.c) * 100 / (u.c - o.c)), (int)Math.Round((row - o.r) * 100 / (u.r - o.r)));
+                    var pt = Ui.WindowAt(c, row, col);
                     Cursor.Position = c.PointToScreen(pt);
                     typeof(Control).GetMethod("OnMouse" + kind, BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, pt.X, pt.Y, 0) });

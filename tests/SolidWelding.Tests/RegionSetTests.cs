@@ -46,17 +46,8 @@ namespace SolidWelding.Tests
             return Marshal.ReadByte(ptr, row * w + col);
         }
 
-        /// <summary>The image (row, col) a window shows at its point (x, y).</summary>
-        private static (double r, double c) ImageAt(HWindowControl w, double x, double y) =>
-            ((double r, double c))typeof(HWindow).GetMethod("WindowToImage", Any).Invoke(w.HalconWindow, new object[] { x, y });
-
         /// <summary>The window point showing image (row, col).</summary>
-        private Point At(double row, double col)
-        {
-            var o = ImageAt(Win.HWin, 0, 0);
-            var u = ImageAt(Win.HWin, 100, 100);
-            return new Point((int)Math.Round((col - o.c) * 100 / (u.c - o.c)), (int)Math.Round((row - o.r) * 100 / (u.r - o.r)));
-        }
+        private Point At(double row, double col) => Ui.WindowAt(Win.HWin, row, col);
 
         /// <summary>What the image window shows at image (row, col).</summary>
         private Color Screen(double row, double col) =>
@@ -213,8 +204,8 @@ namespace SolidWelding.Tests
                 Assert.Equal(new[] { "通道1", "通道2" }, F<TabControl>("tabChannels").TabPages.Cast<TabPage>().Select(t => t.Text));
                 Shown.GetImageSize(out int w, out int h);
                 Assert.Equal((200, 100), (w, h));
-                var (r1, c1) = ImageAt(Win.HWin, 100, 100);
-                Assert.InRange((r1 - ImageAt(Win.HWin, 0, 0).r) / (c1 - ImageAt(Win.HWin, 0, 0).c), 0.99, 1.01);   // square pixels
+                var (r1, c1) = Ui.ImageAt(Win.HWin, 100, 100);
+                Assert.InRange((r1 - Ui.ImageAt(Win.HWin, 0, 0).r) / (c1 - Ui.ImageAt(Win.HWin, 0, 0).c), 0.99, 1.01);   // square pixels
                 F<TabControl>("tabChannels").SelectedIndex = 1;
                 Shown.GetImageSize(out w, out h);
                 Assert.Equal((240, 120), (w, h));
@@ -585,7 +576,7 @@ namespace SolidWelding.Tests
             {
                 mixed = Pixel(Preview(d), 170, 150);
                 var w = Ui.Field<FormSuperRender>(d, "_hWin").HWin;
-                corner = ImageAt(w, w.Width, w.Height);
+                corner = Ui.ImageAt(w, w.Width, w.Height);
                 Ui.Field<Sunny.UI.UIDoubleUpDown>(d, "numG").Value = 0;
                 Ui.Field<Sunny.UI.UIDoubleUpDown>(d, "numB").Value = 0;
                 Ui.Field<Sunny.UI.UIDoubleUpDown>(d, "numR").Value = 0.5;
