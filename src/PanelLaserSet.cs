@@ -1,21 +1,22 @@
 using System.IO;
 using System.Windows.Forms;
+using Brivono.Algorithm.Chip;
 using Brivono.Algorithm.Comm;
 using HalconDotNet;
 
 namespace Brivono.Algorithm.SolidWelding.UI
 {
     /// <summary>
-    /// 步骤2 Mark：在FormMarkRender中显示建档料型工位1的模板图像
+    /// 显示建档料型工位1模板图像的步骤面板（步骤1、2共用），图像控件由子类给出
     /// </summary>
-    public class PanelLaserSet : UserControl
+    public abstract class PanelTemplateImage : UserControl
     {
-        private Brivono.Algorithm.Chip.FormMarkRender _HWin = null;
+        private readonly FormMarkRender _HWin;
 
-        public PanelLaserSet()
+        protected PanelTemplateImage(FormMarkRender render)
         {
             this.Dock = DockStyle.Fill;
-            _HWin = new Brivono.Algorithm.Chip.FormMarkRender();
+            _HWin = render;
             _HWin.Dock = DockStyle.Fill;
             _HWin.Margin = new Padding(1);
             this.Controls.Add(_HWin);
@@ -38,6 +39,16 @@ namespace Brivono.Algorithm.SolidWelding.UI
             _HWin.IsFirst = true;
             _HWin.SetHImage(new HImage(file), false, false);
             return true;
+        }
+    }
+
+    /// <summary>
+    /// 步骤2 Mark：在FormMarkRender中显示建档料型工位1的模板图像
+    /// </summary>
+    public class PanelLaserSet : PanelTemplateImage
+    {
+        public PanelLaserSet() : base(new FormMarkRender())
+        {
         }
     }
 }

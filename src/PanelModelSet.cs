@@ -1,24 +1,12 @@
-using System.IO;
-using System.Windows.Forms;
-using Brivono.Algorithm.Comm;
-using HalconDotNet;
-
 namespace Brivono.Algorithm.SolidWelding.UI
 {
     /// <summary>
-    /// 步骤1 模板：显示建档料型工位1的模板图像
+    /// 步骤1 模板：在FormSuperRender中显示建档料型工位1的模板图像
     /// </summary>
-    public class PanelModelSet : UserControl
+    public class PanelModelSet : PanelTemplateImage
     {
-        private FormSuperRender _HWin = null;
-
-        public PanelModelSet()
+        public PanelModelSet() : base(new FormSuperRender())
         {
-            this.Dock = DockStyle.Fill;
-            _HWin = new FormSuperRender();
-            _HWin.Dock = DockStyle.Fill;
-            _HWin.Margin = new Padding(1);
-            this.Controls.Add(_HWin);
         }
 
         /// <summary>
@@ -28,25 +16,6 @@ namespace Brivono.Algorithm.SolidWelding.UI
         {
             base.OnLoad(e);
             InitProduct();
-        }
-
-        /// <summary>
-        /// 加载建档料型工位1通道a的模板图像 small_a.bmp
-        /// </summary>
-        public bool InitProduct()
-        {
-            var product = AppCfg.Cfg.GetProduct(AppCfg.Cfg.setProductID);
-            string file = product == null ? "" : product.id + "/Pos1/small_a.bmp";
-            _HWin.DisposeObj();
-            if (product == null || !File.Exists(file))
-            {
-                _HWin.SetHImage();
-                AppUtil.ShowErrorTip("模板图片不存在：" + file);
-                return false;
-            }
-            _HWin.IsFirst = true;
-            _HWin.SetHImage(new HImage(file), false, false);
-            return true;
         }
     }
 }
