@@ -78,12 +78,26 @@ namespace SolidWelding.Tests
             Work.Close(f);
         }
 
+        private static FormSuperRender Window(FSettingNew f, string panel) => Ui.Field<FormSuperRender>(Ui.Field<Control>(f, panel), "_HWin");
+
+        private static HalconDotNet.HImage Shown(FSettingNew f, string panel) => Ui.Field<HalconDotNet.HImage>(Window(f, panel), "_hImage");
+
+        /// <summary>
+        /// Profile 1 has a crop image and a result shown in step 5, profile 2 neither: after the
+        /// switch neither step's window keeps profile 1's image.
+        /// </summary>
         [Fact]
         public void SetParam_makes_the_selected_profile_the_edited_one_and_reloads()
         {
             Work.New();
             AddProfile(2, "SW0805");
-            var f = Work.Main(4);
+            Img.Station();
+            Img.Save(Img.Chip(300, 300, 150, 150, 120), "images/12-1.bmp");
+            var f = Work.Main(3);
+            Assert.NotNull(Ui.Run(() => Shown(f, "pnRegionSet")));
+            var test = Ui.Run(() => { f.WindowState = FormWindowState.Maximized; Ui.Field<UIBreadcrumb>(f, "StepCrumb").ItemIndex = 4; return Ui.Field<PanelParamSet>(f, "pnParamSet"); });
+            Ui.Run(() => { Ui.Click(test, "bnImport"); Ui.Click(test, "bnCurr"); });
+            Ui.WaitFor(() => Ui.Field<ResultInfo>(test, "currResult") != null);
             var oldWorker = BLL.CWP;
             Ui.Run(() =>
             {
@@ -91,8 +105,16 @@ namespace SolidWelding.Tests
                 Ui.Click(f, "bnSetParam");
                 Assert.Equal(new[] { "1-SW0603-(在检)-(模板)", "2-SW0805-(建档)" }, Items(f));
                 Assert.Contains("当前建档料型：SW0805,料型ID：2", f.Text);
-                var regions = Ui.Field<TreeView>(Ui.Field<PanelParamSet>(f, "pnParamSet"), "tvRegions");
+                var regions = Ui.Field<TreeView>(test, "tvRegions");
                 Assert.StartsWith("区域1-引脚", regions.Nodes[0].Text);
+                // the released result's image is forgotten: a mouse move over the window reads no image
+                Assert.Null(Shown(f, "pnParamSet"));
+                var c = Window(f, "pnParamSet").HWin;
+                Cursor.Position = c.PointToScreen(new System.Drawing.Point(c.Width / 2, c.Height / 2));
+                Ui.Call(c, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, c.Width / 2, c.Height / 2, 0));
+                Ui.Field<UIBreadcrumb>(f, "StepCrumb").ItemIndex = 3;
+                Assert.Null(Shown(f, "pnRegionSet"));
+                Assert.Single(Ui.Field<int[]>(Window(f, "pnRegionSet").HWin.HalconWindow, "pix").Distinct());
             });
             Assert.Equal(2, APSerializer.XmlDeserialize<ConfigInfo>("config.xml").setProductID);
             Assert.NotSame(oldWorker, BLL.CWP);

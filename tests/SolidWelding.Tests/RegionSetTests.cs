@@ -328,17 +328,25 @@ namespace SolidWelding.Tests
             Assert.Equal(12600 - 81 - 121, Seg);
             Click(180, 100, MouseButtons.Right);
             Assert.False(Win.IsReducing);
+            // the right release gave the button back: the eraser works again without the brush
+            Press("bnReduce");
+            Click(120, 100);
+            Click(120, 100, MouseButtons.Right);
+            Assert.Equal(12600 - 81 - 2 * 121, Seg);
 
             // brush: Shift + drag paints 11x11 squares where the mouse moves
             Press("bnPaint");
             Hold(Keys.Shift);
             Drag(30, 30, 30, 45, 30, 60);
             Hold(Keys.None);
-            Assert.Equal(12600 - 81 - 121 + 2 * 121, Seg);
+            Assert.Equal(12600 - 81 - 2 * 121 + 2 * 121, Seg);
             Mouse("Move", MouseButtons.None, 250, 250);   // the brush preview redraws the image: the regions stay shown
             Assert.Contains(new[] { 24.8, 25, 25.2 }, r => Screen(r, 45) != Screen(r, 90));
             Click(30, 60, MouseButtons.Right);
             Assert.True(Ui.Run(() => F<Button>("bnPaint").Enabled));
+            // another image (the gray space) shows without the regions kept on the red one
+            Ui.Run(() => F<ComboBox>("cbSpace").SelectedIndex = 1);
+            Assert.All(new[] { 24.8, 25, 25.2 }, r => Assert.Equal(Screen(r, 90), Screen(r, 45)));
 
             // mask brush: added where clicked, taken off the next segmentation; removed; cleared
             Press("bnReduceRegion");
@@ -348,6 +356,8 @@ namespace SolidWelding.Tests
             Ui.Run(() => F<RadioButton>("rbSub").Checked = true);
             Click(180, 150);
             Assert.Equal(0, Ui.Run(() => Area(F<HRegion>("ProcSubRegion"))));
+            Click(180, 150, MouseButtons.Right);
+            Assert.True(Ui.Run(() => F<Button>("bnReduceRegion").Enabled));
             Press("uiButton2");
             Assert.Null(Ui.Run(() => F<HRegion>("ProcSubRegion")));
             Work.Close(f);

@@ -29,6 +29,7 @@ namespace Brivono.Algorithm.SolidWelding
             HWin.HMouseUp += new HMouseEventHandler(Super_HMouseUp);
             HWin.MouseDown += new MouseEventHandler(HWin_MouseDown);
             HWin.MouseMove += new MouseEventHandler(HWin_MouseMove);
+            HWin.MouseUp += new MouseEventHandler(HWin_MouseUp);
         }
 
         #endregion
@@ -77,6 +78,11 @@ namespace Brivono.Algorithm.SolidWelding
         private bool painting, roiDragging, translating;
 
         /// <summary>
+        /// 本次右键弹起前画笔、橡皮擦或屏蔽是否开启（基类弹起处理会先关闭画笔和橡皮擦）
+        /// </summary>
+        private bool toolArmed;
+
+        /// <summary>
         /// 鼠标按下时在窗口中的位置
         /// </summary>
         private Point downPoint;
@@ -104,22 +110,42 @@ namespace Brivono.Algorithm.SolidWelding
         /// 隐藏基类同名事件（基类事件在子类中不能触发）
         /// </summary>
         public new event ProcMouseUp ProcUp;
+        /// <summary>
+        /// 隐藏基类同名事件：右键弹起结束画笔、橡皮擦或屏蔽时触发一次
+        /// </summary>
+        public new event PaintMouseUp PaintUp;
 
         #endregion
 
         /// <summary>
-        /// 重绘当前图像及叠加内容，无图像时清空窗口
+        /// 重绘当前图像及叠加内容；无图像或图像已释放时清空窗口，并丢弃该图像及其晶粒框
         /// </summary>
         public void SetHImage()
         {
             if (_hImage != null && _hImage.IsInitialized())
                 SetHImage(_hImage);
             else
+            {
+                _hImage = null;
+                SmallsByRow = null;
                 HWin.HalconWindow.ClearWindow();
+            }
         }
 
         public override void SetHImage(HImage imgGrab, bool isOImage = false, bool isSImage = false)
         {
+            // 保留区域属于保留时的图像：换上另一图像（或无图像）时丢弃
+            if (imgGrab != _hImage)
+            {
+                tempRegion?.Dispose();
+                tempRegion = null;
+                if (imgGrab == null) _hImage = null;
+            }
+            if (imgGrab == null)
+            {
+                SetHImage();
+                return;
+            }
             // 显示区域按图像比例保存：换上尺寸不同的图像时按当前显示方式重新适配，否则图像被拉伸
             bool refit = imgGrab != null && imgGrab.IsInitialized() && _hImage != null && _hImage.IsInitialized() && SizeOf(imgGrab) != SizeOf(_hImage);
             drawDepth++;
@@ -132,7 +158,7 @@ namespace Brivono.Algorithm.SolidWelding
             {
                 drawDepth--;
             }
-            if (drawDepth == 0 && imgGrab != null) DrawOverlays();
+            if (drawDepth == 0) DrawOverlays();
         }
 
         private static Size SizeOf(HImage image)
@@ -248,6 +274,11 @@ namespace Brivono.Algorithm.SolidWelding
             moved = false;
         }
 
+        private void HWin_MouseUp(object sender, MouseEventArgs e)
+        {
+            toolArmed = e.Button == MouseButtons.Right && (CanPaint || IsReducing || IsSubbing);
+        }
+
         private void HWin_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left && (Math.Abs(e.X - downPoint.X) > 2 || Math.Abs(e.Y - downPoint.Y) > 2)) moved = true;
@@ -339,6 +370,7 @@ namespace Brivono.Algorithm.SolidWelding
                     canTranslate = false;
                     TranslateEvent?.Invoke(region);
                 }
+                if (toolArmed) PaintUp?.Invoke();
             }
         }
     }
