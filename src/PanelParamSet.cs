@@ -638,7 +638,17 @@ namespace Brivono.Algorithm.SolidWelding.UI
 
         private void bnReadImgs_Click(object sender, EventArgs e)
         {
-
+            // 重新批量读取选择文件夹查找到的照片，下一张从第一张开始
+            if (ListImg == null || ListImg.Count == 0)
+            {
+                AppUtil.ShowInfoTip("未查找到照片！");
+                return;
+            }
+            Cmds = new Dictionary<int, ICmd>();
+            ListImgIndex = new List<int>();
+            nImgIndex = -1;
+            Thread thread = new Thread(new ThreadStart(CreateCmds));
+            thread.Start();
         }
 
         private void bnNext_Click(object sender, EventArgs e)
@@ -988,9 +998,9 @@ namespace Brivono.Algorithm.SolidWelding.UI
             if (currResult != null)
             {
                 FCustomRGB fCustomRGB = new FCustomRGB();
-                // Spaces 1 to 3 of the current channel are passed; SpaceImgs must be filled for
-                // that channel or this throws.
-                fCustomRGB.InitData(currResult.SpaceImgs[currChannelID][1], currResult.SpaceImgs[currChannelID][2], currResult.SpaceImgs[currChannelID][3]);
+                // Spaces 2 to 4 (R, G, B) of the current channel are passed; SpaceImgs must be
+                // filled for that channel or this throws.
+                fCustomRGB.InitData(currResult.SpaceImgs[currChannelID][2], currResult.SpaceImgs[currChannelID][3], currResult.SpaceImgs[currChannelID][4]);
                 fCustomRGB.ShowDialog();
             }
             else
@@ -1093,7 +1103,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             if (currResult != null)
             {
                 FCustomRGB fCustomRGB = new FCustomRGB();
-                fCustomRGB.InitData(currResult.SpaceImgs[currChannelID][1], currResult.SpaceImgs[currChannelID][2], currResult.SpaceImgs[currChannelID][3]);
+                fCustomRGB.InitData(currResult.SpaceImgs[currChannelID][2], currResult.SpaceImgs[currChannelID][3], currResult.SpaceImgs[currChannelID][4]);
                 fCustomRGB.ShowDialog();
             }
             else

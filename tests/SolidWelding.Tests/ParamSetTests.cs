@@ -254,13 +254,18 @@ namespace SolidWelding.Tests
             Assert.Equal(7, saved.Defects[1].AiLevel);
 
             Ui.Run(() => Ui.Click(p, "bnImport"));
-            ResultInfo r = Inspect(() => Ui.Run(() => Ui.Click(p, "bnCurr")));
+            Inspect(() => Ui.Run(() => Ui.Click(p, "bnCurr")));
             HImage mix = null;
-            Ui.Answer((Action<Form>)(d => { mix = Ui.Field<HImage>(Ui.Field<FormSuperRender>(d, "_hWin"), "_hImage"); d.Close(); }));
+            Ui.Answer((Action<Form>)(d =>
+            {
+                Ui.Field<Sunny.UI.UIDoubleUpDown>(d, "numR").Value = 0;
+                Ui.Field<Sunny.UI.UIDoubleUpDown>(d, "numG").Value = 0;
+                mix = Ui.Field<HImage>(Ui.Field<FormSuperRender>(d, "_hWin"), "_hImage");
+                d.Close();
+            }));
             Ui.Run(() => Ui.Click(p, "bnCheckModels"));
-            // Background (30,30,40): gray 31 + R 30 + G 30 with the factors 1, 1, 1.
-            var spaces = r.SpaceImgs[0];
-            Assert.Equal(Gray(spaces[1], 5, 5) + Gray(spaces[2], 5, 5) + Gray(spaces[3], 5, 5), Gray(mix, 5, 5));
+            // The factors 0, 0, 1 give the blue plane: 90 on the part (210, 180, 90).
+            Assert.Equal(90, Gray(mix, 170, 150));
             Work.Close(f);
         }
 
@@ -336,6 +341,27 @@ namespace SolidWelding.Tests
                 states.Add(State() + Ui.Run(() => F<int>("nImgIndex")));
             }
             Assert.Equal(new[] { "100", "1100", "0111", "0111", "1100" }, states);
+            Work.Close(f);
+        }
+
+        [Fact]
+        public void Batch_read_reads_the_chosen_folder_again_and_next_walks_it_from_the_first()
+        {
+            Work.New();
+            Img.Station();
+            Img.Save(Img.Chip(300, 300, 150, 150, 120), "two/13-1.bmp");
+            Img.Save(Img.Chip(300, 300, 150, 150, 120), "two/14-1.bmp");
+            Open();
+            Ui.Run(() => Ui.Click(p, "bnReadImgs"));
+            Assert.Contains("未查找到照片！", Work.Log);
+            Ui.Answer(Path.Combine(Work.Dir, "two"));
+            Ui.Run(() => Ui.Click(p, "bnFolder"));
+            Ui.WaitFor(() => Work.Log.Contains("批量读取照片结束:2"));
+            int first = Inspect(() => Ui.Run(() => Ui.Click(p, "bnNext"))).BigIndex;
+            Inspect(() => Ui.Run(() => Ui.Click(p, "bnNext")));
+            Ui.Run(() => Ui.Click(p, "bnReadImgs"));
+            Ui.WaitFor(() => System.Text.RegularExpressions.Regex.Matches(Work.Log, "批量读取照片结束:2").Count == 2);
+            Assert.Equal(first, Inspect(() => Ui.Run(() => Ui.Click(p, "bnNext"))).BigIndex);
             Work.Close(f);
         }
 
