@@ -24,11 +24,6 @@ namespace Brivono.Algorithm.Comm
                 TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
         }
 
-        protected override void OnDrawItem(DrawListViewItemEventArgs e)
-        {
-            // Details view paints every cell in OnDrawSubItem.
-        }
-
         protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
         {
             // Sub-item 0 is the item itself; the others carry their own colours and font.

@@ -59,7 +59,7 @@ namespace HalconDotNet
             }
         }
 
-        public new HImage Clone() => new HImage(Need());
+        public HImage Clone() => new HImage(Need());
 
         private static HImage Plane(ImageData d, byte[] plane) => new HImage(new ImageData(d.W, d.H, new[] { plane }, d.Domain));
 
@@ -68,9 +68,7 @@ namespace HalconDotNet
         public void ReadImage(string fileName)
         {
             string path = FixPath(fileName);
-            if (!File.Exists(path))
-                path = new[] { ".bmp", ".png", ".jpg", ".tif", ".tiff" }.Select(e => path + e).FirstOrDefault(File.Exists)
-                       ?? throw new HalconException($"ReadImage: file {fileName} not found");
+            if (!File.Exists(path)) throw new HalconException($"ReadImage: file {fileName} not found");
             var bytes = File.ReadAllBytes(path);
             ImageData d;
             using (var stream = new MemoryStream(bytes))
@@ -145,14 +143,12 @@ namespace HalconDotNet
             return bmp;
         }
 
-        /// <summary>Writes "bmp" (8-bit gray or 24-bit), "jpeg"/"jpg", "png" or "tiff"/"tif"; the extension is added when missing.</summary>
+        /// <summary>Writes "bmp" (8-bit gray or 24-bit), "jpeg"/"jpg", "png" or "tiff"/"tif".</summary>
         public void WriteImage(string format, int fillColor, string fileName)
         {
             var d = Img;
             string fmt = (format ?? "bmp").Trim().Split(' ')[0].ToLowerInvariant();
             string path = FixPath(fileName);
-            string ext = fmt == "jpeg" ? ".jpg" : fmt == "tiff" ? ".tif" : "." + fmt;
-            if (Path.GetExtension(path) == "") path += ext;
             if (fmt == "bmp") { WriteBmp(d, path); return; }
             ImageFormat f = fmt == "png" ? ImageFormat.Png : fmt == "jpeg" || fmt == "jpg" ? ImageFormat.Jpeg
                           : fmt == "tiff" || fmt == "tif" ? ImageFormat.Tiff : throw new HalconException($"WriteImage: format {format} not supported");

@@ -36,10 +36,6 @@ namespace HalconDotNet
             return items.GetRange(index - 1, count);
         }
 
-        public HObject SelectObj(int index) => new HObject(Range(index, 1));
-        public HObject CopyObj(int index, int count) => new HObject(Range(index, count));
-        public HObject ConcatObj(HObject other) => new HObject(Concat(other));
-        public HObject Clone() => new HObject(Need());
         internal List<object> Concat(HObject other) => (Items ?? new List<object>()).Concat(other?.Items ?? new List<object>()).ToList();
 
         public void Dispose()
@@ -66,8 +62,6 @@ namespace HalconDotNet
     {
         public HXLDCont() { }
         internal HXLDCont(IEnumerable<object> items) : base(items) { }
-
-        internal IEnumerable<Cont> Conts => Need().OfType<Cont>();
 
         /// <summary>
         /// Reads contours from the stand-in's text file: one contour per line, points written as
@@ -96,7 +90,7 @@ namespace HalconDotNet
 
         public HXLDCont AffineTransContourXld(HHomMat2D homMat2D) => homMat2D.AffineTransContourXld(this);
 
-        public new HXLDCont CopyObj(int index, int count) => new HXLDCont(Range(index, count));
+        public HXLDCont CopyObj(int index, int count) => new HXLDCont(Range(index, count));
     }
 
     /// <summary>2D homogeneous matrix: row' = m0*row + m1*col + m2, col' = m3*row + m4*col + m5.</summary>

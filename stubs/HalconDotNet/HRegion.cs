@@ -54,9 +54,9 @@ namespace HalconDotNet
             Items = new List<object> { Rgn.Line(beginRow, beginCol, endRow, endCol) };
 
         // ---- tuple handling ----
-        public new HRegion SelectObj(int index) => new HRegion(Range(index, 1));
+        public HRegion SelectObj(int index) => new HRegion(Range(index, 1));
         public HRegion ConcatObj(HRegion other) => new HRegion(Concat(other));
-        public new HRegion Clone() => new HRegion(Need());
+        public HRegion Clone() => new HRegion(Need());
 
         // ---- set operations ----
         public HRegion Union1() => new HRegion(Merged);

@@ -11,7 +11,6 @@ namespace HalconDotNet
     public class HalconException : Exception
     {
         public HalconException(string message) : base(message) { }
-        public HalconException(string message, Exception inner) : base(message, inner) { }
     }
 
     /// <summary>
@@ -108,9 +107,7 @@ namespace HalconDotNet
         public static implicit operator HTuple(double v) => new HTuple(v);
         public static implicit operator HTuple(string v) => new HTuple(v);
         public static implicit operator double(HTuple t) => t.D;
-        public static implicit operator int(HTuple t) => t.I;
         public static implicit operator long(HTuple t) => t.L;
-        public static implicit operator string(HTuple t) => t.S;
 
         // Element-wise product; a one-element operand is applied to every element of the other.
         private static HTuple Mul(HTuple a, HTuple b)
@@ -126,13 +123,7 @@ namespace HalconDotNet
             }
             return new HTuple(r);
         }
-        public static HTuple operator *(HTuple a, HTuple b) => Mul(a, b);
         public static HTuple operator *(HTuple a, double b) => Mul(a, b);
-        public static HTuple operator *(HTuple a, float b) => Mul(a, (double)b);
-        public static HTuple operator *(HTuple a, int b) => Mul(a, b);
-        public static HTuple operator *(HTuple a, long b) => Mul(a, b);
-        public static HTuple operator *(double a, HTuple b) => Mul(a, b);
-        public static HTuple operator *(int a, HTuple b) => Mul(a, b);
 
         // Comparisons use the lexicographic order of the elements.
         private static int Cmp(HTuple a, HTuple b)
@@ -145,17 +136,7 @@ namespace HalconDotNet
             }
             return a.V.Count.CompareTo(b.V.Count);
         }
-        public static bool operator >(HTuple a, HTuple b) => Cmp(a, b) > 0;
-        public static bool operator <(HTuple a, HTuple b) => Cmp(a, b) < 0;
-        public static bool operator >=(HTuple a, HTuple b) => Cmp(a, b) >= 0;
-        public static bool operator <=(HTuple a, HTuple b) => Cmp(a, b) <= 0;
         public static bool operator >(HTuple a, int b) => Cmp(a, b) > 0;
         public static bool operator <(HTuple a, int b) => Cmp(a, b) < 0;
-        public static bool operator >=(HTuple a, int b) => Cmp(a, b) >= 0;
-        public static bool operator <=(HTuple a, int b) => Cmp(a, b) <= 0;
-        public static bool operator >(HTuple a, double b) => Cmp(a, b) > 0;
-        public static bool operator <(HTuple a, double b) => Cmp(a, b) < 0;
-        public static bool operator >=(HTuple a, double b) => Cmp(a, b) >= 0;
-        public static bool operator <=(HTuple a, double b) => Cmp(a, b) <= 0;
     }
 }

@@ -70,17 +70,6 @@ namespace HalconDotNet
             return true;
         }
 
-        internal bool Contains(int row, int col)
-        {
-            int lo = 0, hi = N - 1;
-            while (lo <= hi)
-            {
-                int m = (lo + hi) >> 1;
-                if (R[m] < row || (R[m] == row && C2[m] < col)) lo = m + 1; else hi = m - 1;
-            }
-            return lo < N && R[lo] == row && C1[lo] <= col;
-        }
-
         // ---- set operations (linear merges) ----
 
         internal static Rgn Union(Rgn a, Rgn b)

@@ -43,7 +43,6 @@ namespace Brivono.Socket.AOIClient
 
     public class BlobData
     {
-        public string Name;
         public byte[] Content;
     }
 
@@ -71,7 +70,7 @@ namespace Brivono.Socket.AOIClient
             string path = Path.Combine(client.StoreDir, materialID, folder, fileName);
             if (File.Exists(path))
             {
-                result.Datas.Add(new BlobData { Name = fileName, Content = File.ReadAllBytes(path) });
+                result.Datas.Add(new BlobData { Content = File.ReadAllBytes(path) });
             }
             return result;
         }

@@ -43,6 +43,5 @@ namespace Sunny.UI
 
     public class UIRadioButton : RadioButton
     {
-        public new Padding Padding { get; set; }
     }
 }

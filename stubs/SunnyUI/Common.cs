@@ -5,18 +5,15 @@ using System.Windows.Forms;
 
 namespace Sunny.UI
 {
-    public enum UIStyle { Custom, Blue, Green, Orange, Red, Gray }
+    public enum UIStyle { Custom, Green, Orange }
 
-    public enum UIMenuStyle { Custom, Black, White }
+    public enum UIMenuStyle { Custom }
 
     public enum UIDropDownStyle { DropDown, DropDownList }
 
     public static class UIColor
     {
         public static readonly Color Blue = Color.FromArgb(80, 160, 255);
-        public static readonly Color Green = Color.FromArgb(110, 190, 40);
-        public static readonly Color Orange = Color.FromArgb(220, 155, 40);
-        public static readonly Color Red = Color.FromArgb(230, 80, 80);
     }
 
     /// <summary>A plain window; the designers dock their content, so no custom title bar is needed.</summary>

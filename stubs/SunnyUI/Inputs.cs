@@ -104,12 +104,6 @@ namespace Sunny.UI
 
         public new int Maximum { get { return (int)base.Maximum; } set { base.Maximum = value; } }
 
-        public ContentAlignment TextAlignment
-        {
-            get { return TextAlign == HorizontalAlignment.Left ? ContentAlignment.MiddleLeft : TextAlign == HorizontalAlignment.Right ? ContentAlignment.MiddleRight : ContentAlignment.MiddleCenter; }
-            set { TextAlign = Align.Horizontal(value); }
-        }
-
     }
 
     /// <summary>A double up-down with Decimal places; ValueChanged is raised only on a real change.</summary>

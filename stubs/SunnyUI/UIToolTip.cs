@@ -9,11 +9,6 @@ namespace Sunny.UI
 {
     public class UIToolTip : ToolTip
     {
-        public UIToolTip()
-        {
-            ShowAlways = true;
-        }
-
         /// <summary>Tips show even while the window is not the active one (e.g. without a window manager).</summary>
         public UIToolTip(IContainer container) : base(container)
         {
