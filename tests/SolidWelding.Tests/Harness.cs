@@ -251,8 +251,8 @@ namespace SolidWelding.Tests
     }
 
     /// <summary>
-    /// A fresh working folder per test with a copy of the shipped data/ folder, made current, the
-    /// settings loaded and the worker made as Program.Main does.
+    /// A fresh working folder per test with a copy of the shipped data/ folder (without the logs/ a
+    /// start in data/ writes), made current, the settings loaded and the worker made as Program.Main does.
     /// </summary>
     public static class Work
     {
@@ -274,6 +274,8 @@ namespace SolidWelding.Tests
             Ui.Reset();
             Dir = Path.Combine(Path.GetTempPath(), "sw-tests", Guid.NewGuid().ToString("N"));
             DeepCopyHelper.CopyFolder(RepoData, Dir);
+            if (Directory.Exists(Path.Combine(Dir, "logs")))
+                Directory.Delete(Path.Combine(Dir, "logs"), true);
             Environment.CurrentDirectory = Dir;
             Assert.True(BLL.InitCfg());
             Assert.True(BLL.InitBLL(out string msg, out List<int> cams, false, BLL.IsOffline, false), msg);

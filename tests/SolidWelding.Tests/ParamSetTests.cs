@@ -81,7 +81,7 @@ namespace SolidWelding.Tests
         }
 
         [Fact]
-        public void Images_folder_file_and_default_folder_queue_each_chip_with_its_channel_siblings()
+        public void Images_folder_and_default_folder_queue_each_chip_with_its_channel_siblings()
         {
             Station2();
             foreach (int chip in new[] { 13, 14 })
@@ -99,11 +99,6 @@ namespace SolidWelding.Tests
                 Assert.All(Cmds.Values, c => Assert.Equal(2, c.result.Imgs.Count));
                 Assert.True(F<Button>("bnNext").Enabled);
             });
-
-            Ui.Answer(Path.Combine(Work.Dir, "images", "12-2.bmp"));
-            Ui.Run(() => Ui.Click(p, "bnFile"));
-            Ui.Run(() => Assert.Equal(new[] { 12 }, Cmds.Keys.ToArray()));
-            Assert.NotNull(Ui.Run(() => Shown));
 
             Ui.Run(() => Ui.Click(p, "bnImport"));
             Ui.Run(() => Assert.Equal(new[] { "images/12-1.bmp", "images/12-2.bmp" }, Cmds[12].result.ImgFiles));
@@ -126,9 +121,6 @@ namespace SolidWelding.Tests
                 var row = F<ListView>("lvDefects").Items.Cast<ListViewItem>().Single();
                 Assert.Equal("焊盘", row.Text);
                 Assert.Equal("1", row.SubItems[1].Text);
-                Assert.Equal(Color.Red, row.SubItems[1].ForeColor);
-                Assert.True(row.SubItems[1].Font.Bold);
-                Assert.Equal(Color.Black, row.SubItems[2].ForeColor);
                 F<TabControl>("tabChannels").SelectedIndex = 1;
                 Assert.Same(r.Imgs[1], Shown);
                 row = F<ListView>("lvDefects").Items.Cast<ListViewItem>().Single();

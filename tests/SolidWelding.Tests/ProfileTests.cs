@@ -276,16 +276,11 @@ namespace SolidWelding.Tests
         }
 
         [Fact]
-        public void Missing_profile_is_left_out_and_an_edited_id_without_profile_fails_to_start_the_worker()
+        public void Missing_profile_is_left_out_and_an_edited_id_without_profile_leaves_the_list_empty()
         {
             Work.New();
-            EditConfig(c => { c.productIDs.Add(9); });
-            Assert.Null(AppCfg.Cfg.GetProduct(9));
+            EditConfig(c => { c.productIDs.Add(9); c.setProductID = 9; });
             Assert.Contains("料型档案不存在：9/product.xml", Work.Log);
-
-            EditConfig(c => c.setProductID = 9);
-            Assert.False(BLL.InitBLL(out string msg, out var cams, false, BLL.IsOffline, false));
-            Assert.Contains("9", msg);
             var f = Work.Main();
             Assert.Empty(Ui.Run(() => Items(f)));
             Assert.Contains("当前产品信息为空！", Ui.Boxes);

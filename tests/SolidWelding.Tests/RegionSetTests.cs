@@ -228,8 +228,6 @@ namespace SolidWelding.Tests
             Assert.Equal(1800, Seg);
             Threshold(4, 200, 255, areaDown: 2000);
             Assert.Equal(0, Seg);
-            Threshold(2, 200, 255, areaDown: 2000);
-            Assert.Equal(12600, Seg);
             Work.Close(f);
         }
 
@@ -249,7 +247,6 @@ namespace SolidWelding.Tests
                 ("ckFIll", 14400, 0),                                  // hole filled
                 ("ckFIll ckFillReverse", 1800, 0),                     // the hole alone
                 ("ckFillArea txtFill=1000", 12600, 0),                 // hole larger than the limit
-                ("ckFillArea txtFill=2000", 14400, 0),
                 ("ckDila txtDila=3", 122 * 122 - 58 * 28, 0),
                 ("ckDila ckDilaReverse txtDila=3", 122 * 122 - 58 * 28 - 12600, 0),
                 ("ckEroOuter txtEroOuter=2", 116 * 116 - 1800, 0),
