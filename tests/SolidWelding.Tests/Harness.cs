@@ -319,14 +319,18 @@ namespace SolidWelding.Tests
     /// </summary>
     public static class Img
     {
-        public static Bitmap Chip(int w, int h, int row, int col, int side, Point? spot = null)
+        /// <summary>A part at (row, col), turned by turn degrees counter-clockwise on screen (HALCON's sign).</summary>
+        public static Bitmap Chip(int w, int h, int row, int col, int side, Point? spot = null, float turn = 0)
         {
             var bmp = new Bitmap(w, h, PixelFormat.Format24bppRgb);
             using (var g = Graphics.FromImage(bmp))
             {
                 g.Clear(Color.FromArgb(30, 30, 40));
-                g.FillRectangle(new SolidBrush(Color.FromArgb(210, 180, 90)), col - side / 2, row - side / 2, side, side);
-                g.FillRectangle(new SolidBrush(Color.FromArgb(120, 200, 230)), col - side / 4, row - side / 4, side / 2, side / 4);
+                g.TranslateTransform(col, row);
+                g.RotateTransform(-turn);
+                g.FillRectangle(new SolidBrush(Color.FromArgb(210, 180, 90)), -side / 2, -side / 2, side, side);
+                g.FillRectangle(new SolidBrush(Color.FromArgb(120, 200, 230)), -side / 4, -side / 4, side / 2, side / 4);
+                g.ResetTransform();
                 if (spot != null)
                     g.FillEllipse(Brushes.Black, spot.Value.X - 6, spot.Value.Y - 6, 12, 12);
             }

@@ -493,6 +493,7 @@ namespace SolidWelding.Tests
         {
             Work.New();
             Img.Station();
+            Img.Save(Img.Chip(300, 300, 150, 150, 120, turn: 3), "1/Pos1/smallregion_a.bmp");   // the template's part turned by 3°
             File.WriteAllText("1/Pos1/model_contour_0.hobj", "0,0 0,159 159,159 159,0 0,0");
             using (var tpl = new Bitmap("1/Pos1/small_a.bmp"))
                 Img.Save(new Bitmap(tpl, 80, 80), "1/Pos1/smallrough.shm");   // ResizeRate 2
@@ -500,16 +501,24 @@ namespace SolidWelding.Tests
             Color bg = Screen(70, 150);
             Press("bnCalCenter");
             double Value(string box) => Ui.Run(() => F<Sunny.UI.UITextBox>(box).DoubleValue);
-            Assert.Equal((150, 150, 0), (Math.Round(Value("txtRow")), Math.Round(Value("txtCol")), Value("txtAngle")));
-            // the template outline moved from the model pose (80, 80) to (150, 150): its top edge at row 70
-            Assert.Contains(new[] { 69.8, 70, 70.2 }, r => Screen(r, 150) != bg);
+            void Found(double tolerance)
+            {
+                Assert.InRange(Value("txtRow"), 149.5 - tolerance, 149.5 + tolerance);
+                Assert.InRange(Value("txtCol"), 149.5 - tolerance, 149.5 + tolerance);
+                Assert.InRange(Value("txtAngle") * 180 / Math.PI, 2.5, 3.5);
+            }
+            Found(0.2);
+            // the template outline moved from the model pose (80, 80) to (149.5, 149.5) and turned by 3°
+            // counter-clockwise: its top edge rises from row 72 at column 110 to row 67.75 at column 190
+            Assert.Contains(new[] { 71.75, 72, 72.25 }, r => Screen(r, 110) != bg);
+            Assert.Contains(new[] { 67.5, 67.75, 68 }, r => Screen(r, 190) != bg);
             Ui.Run(() => F<TextBox>("txtRow").Text = "151");
             Press("bnSave");
             Assert.Equal(151, APSerializer.XmlDeserialize<ProductInfo>("1/product.xml").GetPos(1).RegionModelRows[0]);
             AppCfg.Cfg.onlyRough = true;
             Ui.Run(() => F<TextBox>("txtRow").Text = "0");
             Press("bnCalCenter");
-            Assert.InRange(Value("txtRow"), 148, 152);
+            Found(2);
             Assert.Equal(new[] { "计算成功，请保存参数！", "参数保存成功！", "计算成功，请保存参数！" }, Ui.Boxes);
             Work.Close(f);
         }
