@@ -80,6 +80,24 @@ namespace SolidWelding.Tests
                 });
         }
 
+        /// <summary>Station 1 and a folder "two" of two clean chips, 13-1.bmp and 14-1.bmp; step 5 opened.</summary>
+        private void TwoChips()
+        {
+            Work.New();
+            Img.Station();
+            Img.Save(Img.Chip(300, 300, 150, 150, 120), "two/13-1.bmp");
+            Img.Save(Img.Chip(300, 300, 150, 150, 120), "two/14-1.bmp");
+            Open();
+        }
+
+        /// <summary>选择文件夹 on a folder of the working folder holding two chips, until both are read.</summary>
+        private void ChooseFolder(string folder)
+        {
+            Ui.Answer(Path.Combine(Work.Dir, folder));
+            Ui.Run(() => Ui.Click(p, "bnFolder"));
+            Ui.WaitFor(() => Work.Log.Contains("批量读取照片结束:2"));
+        }
+
         [Fact]
         public void Images_folder_and_default_folder_queue_each_chip_with_its_channel_siblings()
         {
@@ -89,9 +107,7 @@ namespace SolidWelding.Tests
                     Img.Save(Img.Chip(300, 300, 150, 150, 120), "batch/" + chip + "-" + ch + ".bmp");
             Open();
 
-            Ui.Answer(Path.Combine(Work.Dir, "batch"));
-            Ui.Run(() => Ui.Click(p, "bnFolder"));
-            Ui.WaitFor(() => Work.Log.Contains("批量读取照片结束:2"));
+            ChooseFolder("batch");
             Assert.Contains("查找到4张bmp照片", Work.Log);
             Ui.Run(() =>
             {
@@ -317,15 +333,9 @@ namespace SolidWelding.Tests
         [Fact]
         public void Navigation_enables_next_current_and_previous_by_the_position_in_the_image_list()
         {
-            Work.New();
-            Img.Station();
-            Img.Save(Img.Chip(300, 300, 150, 150, 120), "two/13-1.bmp");
-            Img.Save(Img.Chip(300, 300, 150, 150, 120), "two/14-1.bmp");
-            Open();
+            TwoChips();
             string State() => Ui.Run(() => string.Concat(new[] { "bnNext", "bnCurr", "bnPre" }.Select(b => F<Button>(b).Enabled ? "1" : "0")));
-            Ui.Answer(Path.Combine(Work.Dir, "two"));
-            Ui.Run(() => Ui.Click(p, "bnFolder"));
-            Ui.WaitFor(() => Work.Log.Contains("批量读取照片结束:2"));
+            ChooseFolder("two");
             var states = new List<string> { State() };
             foreach (string button in new[] { "bnNext", "bnNext", "bnCurr", "bnPre" })
             {
@@ -339,16 +349,10 @@ namespace SolidWelding.Tests
         [Fact]
         public void Batch_read_reads_the_chosen_folder_again_and_next_walks_it_from_the_first()
         {
-            Work.New();
-            Img.Station();
-            Img.Save(Img.Chip(300, 300, 150, 150, 120), "two/13-1.bmp");
-            Img.Save(Img.Chip(300, 300, 150, 150, 120), "two/14-1.bmp");
-            Open();
+            TwoChips();
             Ui.Run(() => Ui.Click(p, "bnReadImgs"));
             Assert.Contains("未查找到照片！", Work.Log);
-            Ui.Answer(Path.Combine(Work.Dir, "two"));
-            Ui.Run(() => Ui.Click(p, "bnFolder"));
-            Ui.WaitFor(() => Work.Log.Contains("批量读取照片结束:2"));
+            ChooseFolder("two");
             int first = Inspect(() => Ui.Run(() => Ui.Click(p, "bnNext"))).BigIndex;
             Inspect(() => Ui.Run(() => Ui.Click(p, "bnNext")));
             Ui.Run(() => Ui.Click(p, "bnReadImgs"));

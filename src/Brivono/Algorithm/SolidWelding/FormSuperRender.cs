@@ -139,10 +139,10 @@ namespace Brivono.Algorithm.SolidWelding
             {
                 tempRegion?.Dispose();
                 tempRegion = null;
-                if (imgGrab == null) _hImage = null;
             }
             if (imgGrab == null)
             {
+                _hImage = null;
                 SetHImage();
                 return;
             }
