@@ -353,6 +353,11 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 AppLog.Error(ex.ToString());
                 AppUtil.ShowErrorBox(ex.Message);
             }
+            finally
+            {
+                // The wait cursor is restored even when the import throws.
+                this.Cursor = Cursors.Default;
+            }
         }
 
         private void bnExport_Click(object sender, EventArgs e)
@@ -397,14 +402,11 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 DirectoryInfo dir = new DirectoryInfo(path);
                 DirectoryInfo[] fileDir = dir.GetDirectories();
                 FileInfo[] file = dir.GetFiles();
-                // Counts files twice rather than files plus directories, so this branch runs only
-                // when there are no files, even if subdirectories remain; the deletes that follow
-                // then hit a removed folder and land in the catch.
-                if (file.Length + file.Length == 0)
+                // An empty folder (no files, no subfolders) is removed; otherwise its files are
+                // deleted and each subfolder is handled the same way, and the emptied folders stay
+                // in place for CopyFolder to write into.
+                if (file.Length + fileDir.Length == 0)
                 {
-                    // Deleting removes folders recursively, but after files are removed the
-                    // now-empty top folder itself is left in place; CopyFolder then writes into
-                    // it.
                     Directory.Delete(path, true);
                 }
                 if (file.Length != 0)
@@ -426,7 +428,9 @@ namespace Brivono.Algorithm.SolidWelding.UI
             }
             catch (System.Exception ex)
             {
-                AppLog.Error("删除文件:" + ex.Message);
+                // A file that cannot be deleted is reported, as a stale file may then stay among
+                // the imported ones.
+                AppUtil.ShowErrorBox("删除文件:" + ex.Message);
             }
         }
 
