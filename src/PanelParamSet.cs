@@ -59,6 +59,9 @@ namespace Brivono.Algorithm.SolidWelding.UI
         HTuple Rows, Cols, Areas;
 
         ListViewEX lvDefects;
+        // 缺陷表的字体（各单元格共用）
+        static readonly Font fontCount = new Font("宋体", 9.5F);
+        static readonly Font fontDefect = new Font("微软雅黑", 12F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(134)));
         List<int> currRegionIDs;
         #endregion
 
@@ -304,7 +307,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             tvRegions.CheckBoxes = false;
             if (CurrProduct != null)
             {
-                if (currChannelID == -1) return;
+                if (currChannelID == -1) { tvRegions.EndUpdate(); return; }
                 List<RegionInfo> regions = CurrProduct.GetPos(CurPos).MulRegions[currChannelID];
                 for (int i = 0; i < regions.Count; i++)
                 {
@@ -316,6 +319,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                             HRegion region = new HRegion();
                             region.ReadRegion(CurrProduct.id + "/Pos" + CurPos + "/region_" + currChannelID + "_" + regions[i].id + ".tif");
                             content += $"({region.Area})";
+                            region.Dispose();
                         }
                         else
                         {
@@ -372,9 +376,11 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 try
                 {
                     filePath = dialog.FileName;
+                    HImage oldImg = CurrImg;
                     CurrImg = new HImage();
                     CurrImg.ReadImage(filePath);
                     _HWin.SetHImage(CurrImg, false, false);
+                    oldImg?.Dispose();
                     _HWin.SetHImage();
                     if (Cmds != null && Cmds.Count > 0)
                     {
@@ -456,10 +462,13 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         result.ImgFiles.Add(filePostfix + "/" + chipIndexX + "-" + (i + 1) + "-" + chipIndexY + "." + pattern);
                     }
                 }
+                else
+                {
+                    throw new FormatException("文件名格式有误");
+                }
                 // The chip number is both the Cmds key and the entry appended to ListImgIndex,
-                // which the previous/next buttons walk through.
+                // which the previous/next buttons walk through; it is listed once its images are read.
                 result.BigIndex = chipIndexY;
-                ListImgIndex.Add(result.BigIndex);
                 // The station from cbPos is cast to InspectPos, so both are numbered from 1.
                 result.Pos = (InspectPos)chipIndexX;
                 result.Imgs = new List<HImage>();
@@ -484,9 +493,11 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 {
                     Cmds.Add(result.BigIndex, cmd);
                 }
+                ListImgIndex.Add(result.BigIndex);
             }
             catch (Exception ex)
             {
+                AppUtil.ShowErrorTip("读取照片出错：" + System.IO.Path.GetFileName(sPath) + "，" + ex.Message);
             }
         }
 
@@ -531,6 +542,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             //查询文件夹的jpg或者bmp照片
             string[] jpgFiles = System.IO.Directory.GetFiles(SelectPath, "*.jpg");
             string[] bmpFiles = System.IO.Directory.GetFiles(SelectPath, "*.bmp");
+            foreach (var cmd in Cmds.Values) cmd.Dispose();
             Cmds = new Dictionary<int, ICmd>();
             if (jpgFiles.Length > 0 || bmpFiles.Length > 0)
             {
@@ -543,8 +555,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     nImgIndex = -1;
                     pattern = "jpg";
                     AppUtil.ShowInfoTip("查找到" + jpgFiles.Length + "张jpg照片");
-                    Thread thread = new Thread(new ThreadStart(CreateCmds));
-                    thread.Start();
+                    CreateCmds();
                 }
                 else if (bmpFiles.Length > 0)
                 {
@@ -555,8 +566,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     nImgIndex = -1;
                     pattern = "bmp";
                     AppUtil.ShowInfoTip("查找到" + bmpFiles.Length + "张bmp照片");
-                    Thread thread = new Thread(new ThreadStart(CreateCmds));
-                    thread.Start();
+                    CreateCmds();
                 }
             }
             else
@@ -613,7 +623,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                             CreateCmd(files[j], true);
                             nImgIndex = 0;
                             if (Cmds.Count > 0) ChechBNStatus();
-                            AppUtil.ShowInfoTip("导入图片成功！");
+                            if (ListImgIndex.Count > 0) AppUtil.ShowInfoTip("导入图片成功！");
                         }
                         else
                         {
@@ -644,11 +654,11 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 AppUtil.ShowInfoTip("未查找到照片！");
                 return;
             }
+            foreach (var cmd in Cmds.Values) cmd.Dispose();
             Cmds = new Dictionary<int, ICmd>();
             ListImgIndex = new List<int>();
             nImgIndex = -1;
-            Thread thread = new Thread(new ThreadStart(CreateCmds));
-            thread.Start();
+            CreateCmds();
         }
 
         private void bnNext_Click(object sender, EventArgs e)
@@ -669,12 +679,13 @@ namespace Brivono.Algorithm.SolidWelding.UI
         }
 
         /// <summary>
-        /// Resets the inspection worker and queues the command at nImgIndex. When a product is
-        /// passed in from the image window, it is used instead of the configured product. The
-        /// result arrives later through OnInspectDone.
+        /// Resets the inspection worker and queues the command at nImgIndex; nothing happens while
+        /// no image is listed there. When a product is passed in from the image window, it is used
+        /// instead of the configured product. The result arrives later through OnInspectDone.
         /// </summary>
         private void Process(ProductInfo product = null)
         {
+            if (ListImgIndex == null || nImgIndex < 0 || nImgIndex >= ListImgIndex.Count) return;
             BLL.CWP.Init(CurrProduct, true);
             _HWin.DisposeObj();
             _HWin.SetHImage();
@@ -849,12 +860,12 @@ namespace Brivono.Algorithm.SolidWelding.UI
             {
                 ListViewItem item = new ListViewItem();
                 item.Text = CurrProduct.GetPos(CurPos).MulRegions[i][m].DefectName;
-                item.Font = new Font("宋体", 9.5F);
+                item.Font = fontCount;
 
                 for (int k = 0; k < lstRegion[m].DefectCounts.Count; k++)
                 {
                     Color color = (lstRegion[m].DefectCounts[k] > 0 ? Color.Red : Color.Black);
-                    Font font = (lstRegion[m].DefectCounts[k] > 0) ? new Font("微软雅黑", 12F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(134))) : new Font("宋体", 9.5F);
+                    Font font = (lstRegion[m].DefectCounts[k] > 0) ? fontDefect : fontCount;
 
                     item.SubItems.Add(lstRegion[m].DefectCounts[k].ToString(), color, Color.LightSteelBlue, font);
                 }
@@ -1035,9 +1046,11 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 try
                 {
                     filePath = dialog.FileName;
+                    HImage oldImg = CurrImg;
                     CurrImg = new HImage();
                     CurrImg.ReadImage(filePath);
                     _HWin.SetHImage(CurrImg, false, false);
+                    oldImg?.Dispose();
                     _HWin.SetHImage();
                     var check = new CheckTool();
                     byte[] bytes = null;
@@ -1046,7 +1059,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     if (CurrImg != null && CurrImg.IsInitialized())
                     {
                         CurrImg.GetImageSize(out int width, out int height);
-                        var result = CurrImg.Rgb1ToGray();
+                        CurrImg.Rgb1ToGray().Dispose();
                         bytes = new byte[width * height * 3];
                         CurrImg.GetImagePointer3(out IntPtr ptrR, out IntPtr ptrG, out IntPtr ptrB, out string type, out int imgW, out int imgH);
 

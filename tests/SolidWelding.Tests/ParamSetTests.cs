@@ -90,12 +90,12 @@ namespace SolidWelding.Tests
             Open();
         }
 
-        /// <summary>选择文件夹 on a folder of the working folder holding two chips, until both are read.</summary>
+        /// <summary>选择文件夹 on a folder of the working folder holding two chips: both are read by the click itself.</summary>
         private void ChooseFolder(string folder)
         {
             Ui.Answer(Path.Combine(Work.Dir, folder));
-            Ui.Run(() => Ui.Click(p, "bnFolder"));
-            Ui.WaitFor(() => Work.Log.Contains("批量读取照片结束:2"));
+            Assert.Equal(2, Ui.Run(() => { Ui.Click(p, "bnFolder"); return Cmds.Count; }));
+            Assert.Contains("批量读取照片结束:2", Work.Log);
         }
 
         [Fact]
@@ -105,13 +105,19 @@ namespace SolidWelding.Tests
             foreach (int chip in new[] { 13, 14 })
                 for (int ch = 1; ch <= 2; ch++)
                     Img.Save(Img.Chip(300, 300, 150, 150, 120), "batch/" + chip + "-" + ch + ".bmp");
+            // a name of no known form, and a chip without its channel 2 image
+            foreach (string name in new[] { "abc", "15-1" })
+                Img.Save(Img.Chip(300, 300, 150, 150, 120), "batch/" + name + ".bmp");
             Open();
 
             ChooseFolder("batch");
-            Assert.Contains("查找到4张bmp照片", Work.Log);
+            Assert.Contains("查找到6张bmp照片", Work.Log);
+            Assert.Contains("读取照片出错：abc.bmp，文件名格式有误", Work.Log);
+            Assert.Contains("读取照片出错：15-1.bmp，", Work.Log);
             Ui.Run(() =>
             {
                 Assert.Equal(new[] { 13, 14 }, Cmds.Keys.OrderBy(k => k).ToArray());
+                Assert.Equal(new[] { 13, 14 }, F<List<int>>("ListImgIndex").Distinct().OrderBy(k => k));
                 Assert.All(Cmds.Values, c => Assert.Equal(2, c.result.Imgs.Count));
                 Assert.True(F<Button>("bnNext").Enabled);
             });
@@ -355,8 +361,9 @@ namespace SolidWelding.Tests
             ChooseFolder("two");
             int first = Inspect(() => Ui.Run(() => Ui.Click(p, "bnNext"))).BigIndex;
             Inspect(() => Ui.Run(() => Ui.Click(p, "bnNext")));
-            Ui.Run(() => Ui.Click(p, "bnReadImgs"));
-            Ui.WaitFor(() => System.Text.RegularExpressions.Regex.Matches(Work.Log, "批量读取照片结束:2").Count == 2);
+            Assert.Equal(2, Ui.Run(() => { Ui.Click(p, "bnReadImgs"); return Cmds.Count; }));
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Work.Log, "批量读取照片结束:2").Count);
+            ClickImage(150, 150);   // no image listed yet to run again
             Assert.Equal(first, Inspect(() => Ui.Run(() => Ui.Click(p, "bnNext"))).BigIndex);
             Work.Close(f);
         }
