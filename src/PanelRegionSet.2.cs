@@ -27,7 +27,10 @@ namespace Brivono.Algorithm.SolidWelding.UI
             {
                 // -1 means no channel tab is selected, so the tree and lists stay empty.
                 if (currChannelID == -1)
+                {
+                    this.tvRegions.EndUpdate();
                     return;
+                }
                 List<RegionInfo> regions = CurrProduct.GetPos(CurPos).MulRegions[currChannelID];
                 List<ChipRegionInfo> chipRegions = CurrProduct.GetPos(CurPos).MulChipRegions[currChannelID];
                 // Paths are relative to the working directory, e.g. product 5, position 2 gives
@@ -688,7 +691,8 @@ namespace Brivono.Algorithm.SolidWelding.UI
             bnDrawRegion.Enabled = false;
             _HWin.HWin.Cursor = Cursors.Cross;
             _HWin.CanMove = false;
-            // Drawing errors are swallowed; cursor and button are reset after the try either way.
+            // Drawing errors are swallowed; panning, cursor and button are reset after the try
+            // either way.
             try
             {
                 this._HWin.HWin.HalconWindow.SetColor("yellow");
@@ -721,7 +725,6 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     addsubRegion.GenRectangle2(row1, column1, angle1, length1, length2);
                 }
                 _HWin.DispObj(addsubRegion, false, false, false);
-                _HWin.CanMove = true;
                 if (ProcSubRegion != null)
                 {
                     _HWin.SetColor("magenta");
@@ -733,6 +736,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             catch (Exception)
             {
             }
+            _HWin.CanMove = true;
             _HWin.HWin.Cursor = Cursors.Default;
             bnDrawRegion.Enabled = true;
         }

@@ -133,10 +133,9 @@ namespace Brivono.Algorithm.SolidWelding.UI
         {
             for (int i = 0; i < CurrProduct.GetPos(CurPos).ChannelCount; i++)
             {
-                // A value of exactly 0 in row, column or angle counts as unset, so a saved angle
-                // of 0 also fails the self-check.
-                if (CurrProduct.GetPos(CurPos).RegionModelRows[i] == 0 || CurrProduct.GetPos(CurPos).RegionModelCols[i] == 0
-                    || CurrProduct.GetPos(CurPos).RegionModelAngles[i] == 0)
+                // A value of exactly 0 in row or column counts as unset; an angle of 0 is a real
+                // reference angle.
+                if (CurrProduct.GetPos(CurPos).RegionModelRows[i] == 0 || CurrProduct.GetPos(CurPos).RegionModelCols[i] == 0)
                 {
                     AppUtil.ShowErrorBox("通道" + (i + 1).ToString() + "，重心未设置！请设置保存！");
                     return;
@@ -171,6 +170,8 @@ namespace Brivono.Algorithm.SolidWelding.UI
         private void ShowMatchRegion()
         {
             TreeNode Selectnode = tvRegions.SelectedNode;
+            // Without a selected region node there is nothing to show.
+            if (Selectnode == null) return;
             // The selected tree node becomes the current region of this channel, which the
             // template dialogs later read.
             currRegionIDs[currChannelID] = Selectnode.Index;

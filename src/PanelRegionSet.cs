@@ -643,8 +643,9 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         tvProcRegions.Nodes.Clear();
                         tabChannels.TabPages.Clear();
                         bool isNew = false;
-                        // Region IDs are created only on the first call, with one zero per
-                        // channel. Later calls keep the existing IDs unchanged.
+                        // Region IDs are created on the first call, with one zero per channel.
+                        // Later calls keep the existing IDs and add a zero for each channel beyond
+                        // them (a station with more channels).
                         if (currRegionIDs == null)
                         {
                             currRegionIDs = new List<int>();
@@ -709,7 +710,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                             TabPage tabPage = new TabPage();
                             tabPage.Text = "通道" + (k + 1);
                             tabChannels.TabPages.Add(tabPage);
-                            if (isNew)
+                            if (isNew || currRegionIDs.Count <= k)
                             {
                                 currRegionIDs.Add(0);
                             }
@@ -719,7 +720,8 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         {
                             // currChannelID carries over between positions. It must be below the
                             // new position's channel count, because it also indexes CropImages and
-                            // the model arrays below.
+                            // the model arrays below; otherwise the first channel is taken.
+                            if (currChannelID >= tabChannels.TabPages.Count) currChannelID = 0;
                             tabChannels.SelectedIndex = currChannelID;
                         }
                         // The image is shown at its original size ratio before the model position

@@ -174,7 +174,8 @@ namespace SolidWelding.Tests
             Img.Station();
             var pos2 = DeepCopyHelper.DeepCopyWithXmlSerializer(Work.Product.GetPos(1));
             pos2.ChannelCount = 2;
-            pos2.MulRegions.Add(new List<RegionInfo>());
+            pos2.MulRegions[0].Clear();   // channel 1 without regions, channel 2 with one
+            pos2.MulRegions.Add(new List<RegionInfo> { new RegionInfo { id = 1, DefectName = "焊盘2" } });
             pos2.MulChipRegions.Add(new List<ChipRegionInfo>());
             foreach (var l in new[] { pos2.RegionModelRows, pos2.RegionModelCols, pos2.RegionModelAngles })
                 l.Add(7);
@@ -185,6 +186,11 @@ namespace SolidWelding.Tests
             // the crop image fills the height of the laid-out window (rows 0..299 from top to bottom)
             Assert.Equal(0, Ui.Run(() => At(0, 150).Y));
             Assert.InRange(Ui.Run(() => At(300, 150).Y), Win.HWin.Height - 5, Win.HWin.Height);
+            // the first wheel step up zooms in by one level (1.0 to 0.667)
+            double Span() => Ui.ImageAt(Win.HWin, 100, 0).c - Ui.ImageAt(Win.HWin, 0, 0).c;
+            double span = Ui.Run(Span);
+            Ui.Run(() => Ui.Call(Win.HWin, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 100, 100, 120)));
+            Assert.InRange(Ui.Run(Span) / span, 0.66, 0.68);
             Ui.Run(() =>
             {
                 Assert.Equal(new object[] { "工位1", "工位2" }, F<ComboBox>("cbPos").Items.Cast<object>());
@@ -210,7 +216,13 @@ namespace SolidWelding.Tests
                 Shown.GetImageSize(out w, out h);
                 Assert.Equal((240, 120), (w, h));
                 Assert.Equal("7", F<TextBox>("txtRow").Text);
+                F<TabControl>("tabChannels").SelectedIndex = 0;
+                F<CheckBox>("ckShowMatchLocal").Checked = true;   // no region node: nothing to show
+                F<CheckBox>("ckShowMatchLocal").Checked = false;
+                F<TabControl>("tabChannels").SelectedIndex = 1;
             });
+            Select(0);   // the region of channel 2, which station 1 does not have
+            Assert.Equal(0, Ui.Run(() => F<List<int>>("currRegionIDs")[1]));
             Work.Close(f);
         }
 
@@ -323,6 +335,10 @@ namespace SolidWelding.Tests
             Ui.Run(() => F<CheckBox>("ckRect").Checked = true);
             Click(180, 100);
             Assert.Equal(12600 - 81 - 121, Seg);
+            // a drag with the eraser erases where it is pressed and leaves the view in place
+            var view = Ui.Run(() => Ui.ImageAt(Win.HWin, 0, 0));
+            Drag(180, 100, 185, 110);
+            Assert.Equal(view, Ui.Run(() => Ui.ImageAt(Win.HWin, 0, 0)));
             Click(180, 100, MouseButtons.Right);
             Assert.False(Win.IsReducing);
             // the right release gave the button back: the eraser works again without the brush
@@ -534,10 +550,11 @@ namespace SolidWelding.Tests
         public void Self_check_reports_a_missing_reference_position_before_a_missing_region_file()
         {
             Work.New();
-            Img.Station();   // reference row/column set, angle 0; region 1 enabled, no file
+            Img.Station();   // reference angle 0; region 1 enabled, no file
+            Work.Product.GetPos(1).RegionModelCols[0] = 0;   // column unset
             Open();
             Press("bnCheck");
-            Work.Product.GetPos(1).RegionModelAngles[0] = 0.5;
+            Work.Product.GetPos(1).RegionModelCols[0] = 150;   // an angle of 0 is a set reference position
             Press("bnCheck");
             SaveRect("1/Pos1/region_0_1.tif", 0, 0, 9, 9);
             Press("bnCheck");

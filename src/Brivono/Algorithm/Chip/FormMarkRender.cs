@@ -697,6 +697,7 @@ namespace Brivono.Algorithm.Chip
                                                     var fSingleImage = new FSingleImage();
                                                     fSingleImage.RefreshData(smallInfos[i]);
                                                     fSingleImage.ShowDialog();
+                                                    fSingleImage.Dispose();
                                                     isKeyCtrl = false;
                                                 }
                                             }
@@ -792,10 +793,11 @@ namespace Brivono.Algorithm.Chip
                         // motion event: update ROI
                        drawROI.moveByHandle(CurX, CurY);
                     }
-                   else if (CanMove)
+                   else if (CanMove && _isMove)
                     {
-                        // The pan offset is measured from the press position against the rectangle
-                        // saved at press time, not step by step, so drift cannot build up.
+                        // Only a press that started a pan moves the view (not one of the eraser or
+                        // brush). The pan offset is measured from the press position against the
+                        // rectangle saved at press time, not step by step, so drift cannot build up.
                         // Dragging right moves the view left.
                         float offsetX = (float)(mse.X - _oldPoint.X);
                         float offsetY = (float)(mse.Y - _oldPoint.Y);
@@ -829,6 +831,7 @@ namespace Brivono.Algorithm.Chip
 
                 _hWin.HalconWindow.SetColor("yellow");
                 _hWin.HalconWindow.DispObj(region);
+                region.Dispose();
                 _hWin.HalconWindow.SetColored(12);
                 System.Console.WriteLine("橡皮擦位置：x:" + CurX + ",y:" + CurY);
             }
@@ -838,6 +841,7 @@ namespace Brivono.Algorithm.Chip
                 SetHImage(_hImage);
                 // A new brush region replaces paint on every move. DispObj draws it when Shift and
                 // brush are both active.
+                paint?.Dispose();
                 paint = new HRegion();
                 paint.GenEmptyRegion();
                 if (IsRect)
@@ -1156,9 +1160,9 @@ namespace Brivono.Algorithm.Chip
                     _hWin.HalconWindow.DispObj(paint);
                 }
             }
-            catch (Exception)
+            catch (Exception e1)
             {
-                
+                System.Console.WriteLine(e1.ToString());
             }
 
         }
@@ -1203,9 +1207,9 @@ namespace Brivono.Algorithm.Chip
                     _hWin.HalconWindow.DispObj(paint);
                 }
             }
-            catch (Exception)
+            catch (Exception e1)
             {
-
+                System.Console.WriteLine(e1.ToString());
             }
 
         }
@@ -1232,10 +1236,10 @@ namespace Brivono.Algorithm.Chip
             {
                 if (imgGrab == null) return;
                 _hImage = imgGrab;
-                // The original and secondary copies are independent clones. _hImage itself holds a
-                // reference to the caller's image.
-                if (isOImage) _oImage = imgGrab.Clone();
-                if (isSImage) _sImage = imgGrab.Clone();
+                // The original and secondary copies are independent clones (the earlier ones are
+                // released). _hImage itself holds a reference to the caller's image.
+                if (isOImage) { _oImage?.Dispose(); _oImage = imgGrab.Clone(); }
+                if (isSImage) { _sImage?.Dispose(); _sImage = imgGrab.Clone(); }
 
                 _hWin.HalconWindow.ClearWindow();  //控件清除
 
@@ -1275,6 +1279,7 @@ namespace Brivono.Algorithm.Chip
                             rect = rectRegion.GenContourRegionXld("border");
                             _hWin.HalconWindow.SetColor("yellow");
                             _hWin.HalconWindow.DispObj(rect);
+                            rect.Dispose();
                         }
                         /*********************框文字区域越界展示（比如quick图）*************************/
 
@@ -1376,8 +1381,9 @@ namespace Brivono.Algorithm.Chip
             }
 
             // Items are unique by Description: a new item replaces the earlier one with the same
-            // Description. AddShowObjects skips this check and appends duplicates.
-            var objtmp = LstGraphics.FirstOrDefault(o => o.Description == obj.Description);
+            // Description. AddShowObjects skips this check and appends duplicates. DisposeObj
+            // leaves null entries, which are passed over.
+            var objtmp = LstGraphics.FirstOrDefault(o => o != null && o.Description == obj.Description);
 
             if (objtmp != null)
             {
