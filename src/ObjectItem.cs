@@ -1,9 +1,5 @@
 using HalconDotNet;
-using System;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
-using System.Text.Json.Nodes;
- 
+
 namespace Brivono.Algorithm.SolidWelding.UI
 {
     /// <summary>
