@@ -25,7 +25,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.uiPanel1 = new Sunny.UI.UIPanel();
             this.bnCommit = new Sunny.UI.UIButton();
             this.bnExport = new Sunny.UI.UIButton();
-            this.bnImprot = new Sunny.UI.UIButton();
+            this.bnImport = new Sunny.UI.UIButton();
             this.bnSetModel = new Sunny.UI.UIButton();
             this.bnSetParam = new Sunny.UI.UIButton();
             this.tt = new Sunny.UI.UIToolTip(this.components);
@@ -117,7 +117,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             // 
             this.uiPanel1.Controls.Add(this.bnCommit);
             this.uiPanel1.Controls.Add(this.bnExport);
-            this.uiPanel1.Controls.Add(this.bnImprot);
+            this.uiPanel1.Controls.Add(this.bnImport);
             this.uiPanel1.Controls.Add(this.bnSetModel);
             this.uiPanel1.Controls.Add(this.bnSetParam);
             this.uiPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -170,21 +170,21 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.bnExport.Text = "导出料型";
             this.bnExport.Click += new System.EventHandler(this.bnExport_Click);
             // 
-            // bnImprot
+            // bnImport
             // 
-            this.bnImprot.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.bnImprot.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
-            this.bnImprot.ForeSelectedColor = System.Drawing.Color.Empty;
-            this.bnImprot.Location = new System.Drawing.Point(14, 163);
-            this.bnImprot.MinimumSize = new System.Drawing.Size(1, 1);
-            this.bnImprot.Name = "bnImprot";
-            this.bnImprot.RectSelectedColor = System.Drawing.Color.Empty;
-            this.bnImprot.ShowFocusLine = true;
-            this.bnImprot.Size = new System.Drawing.Size(79, 37);
-            this.bnImprot.StyleCustomMode = true;
-            this.bnImprot.TabIndex = 104;
-            this.bnImprot.Text = "导入料型";
-            this.bnImprot.Click += new System.EventHandler(this.bnImprot_Click);
+            this.bnImport.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.bnImport.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
+            this.bnImport.ForeSelectedColor = System.Drawing.Color.Empty;
+            this.bnImport.Location = new System.Drawing.Point(14, 163);
+            this.bnImport.MinimumSize = new System.Drawing.Size(1, 1);
+            this.bnImport.Name = "bnImport";
+            this.bnImport.RectSelectedColor = System.Drawing.Color.Empty;
+            this.bnImport.ShowFocusLine = true;
+            this.bnImport.Size = new System.Drawing.Size(79, 37);
+            this.bnImport.StyleCustomMode = true;
+            this.bnImport.TabIndex = 104;
+            this.bnImport.Text = "导入料型";
+            this.bnImport.Click += new System.EventHandler(this.bnImport_Click);
             // 
             // bnSetModel
             // 
@@ -259,7 +259,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
         private Sunny.UI.UIButton bnSetParam;
         private Sunny.UI.UIButton bnSetModel;
         private Sunny.UI.UIButton bnExport;
-        private Sunny.UI.UIButton bnImprot;
+        private Sunny.UI.UIButton bnImport;
         private Sunny.UI.UIButton bnCommit;
         private Sunny.UI.UIToolTip tt;
     }

@@ -98,8 +98,6 @@ namespace Brivono.Algorithm.SolidWelding.UI
             // Leaves 200 pixels for the fixed-width list column; the remaining width is shared by
             // the five step items, e.g. a 1900 wide client gives 1700 / 5 = 340 per item.
             int w = ClientSize.Width - 200;
-            int h = ClientSize.Height;
-       
             StepCrumb.ItemWidth = w / 5;
             StepCrumb.Refresh();
 
@@ -289,7 +287,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             }
         }
 
-        private void bnImprot_Click(object sender, EventArgs e)
+        private void bnImport_Click(object sender, EventArgs e)
         {
             try
             {
@@ -309,15 +307,8 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 ProductInfo p = AppCfg.Cfg.products[tvProduct.SelectedIndex];
                 if (p.id != id)
                 {
-                    bool res = AppUtil.ShowAskBox("列表内选择料型ID（" + p.id.ToString() + "）与文件夹ID（" + id.ToString() + "）不一致，是否需要强制导入？)");
-                    if (res)
-                    {
-
-                    }
-                    else
-                    {
+                    if (!AppUtil.ShowAskBox("列表内选择料型ID（" + p.id.ToString() + "）与文件夹ID（" + id.ToString() + "）不一致，是否需要强制导入？)"))
                         return;
-                    }
                 }
                 // The product folder is relative to the working directory and named by the
                 // selected list entry's id, so a forced import replaces that entry's files, not
@@ -327,12 +318,10 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 this.Cursor = Cursors.WaitCursor;
                 
                 DeepCopyHelper.CopyFolder(path, p.id.ToString());
-                ProductInfo p2 = new ProductInfo();
-
                 // The copied product.xml keeps its own tuning parameters, but id, materialID, name
                 // and model are taken back from the list entry so the profile list and the folder
                 // stay consistent.
-                p2 = APSerializer.XmlDeserialize<ProductInfo>(p.id.ToString() + "/product.xml");
+                ProductInfo p2 = APSerializer.XmlDeserialize<ProductInfo>(p.id.ToString() + "/product.xml");
                 p2.id = p.id;
                 p2.materialID = p.materialID;
                 p2.name = p.name;
@@ -413,7 +402,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 {
                     for (int i = 0; i < file.Length; i++)
                     {
-                        string pathFile = path + "/" + file[i].Name.ToString();
+                        string pathFile = path + "/" + file[i].Name;
                         File.Delete(pathFile);
                     }
                 }
@@ -421,7 +410,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 {
                     for (int j = 0; j < fileDir.Length; j++)
                     {
-                        string pathName = path + "/" + fileDir[j].Name.ToString();
+                        string pathName = path + "/" + fileDir[j].Name;
                         DeleteDirRecu(pathName);
                     }
                 }

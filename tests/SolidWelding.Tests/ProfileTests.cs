@@ -178,7 +178,7 @@ namespace SolidWelding.Tests
             var f = Work.Main();
 
             Ui.Answer(source, DialogResult.Yes);
-            Ui.Run(() => Ui.Click(f, "bnImprot"));
+            Ui.Run(() => Ui.Click(f, "bnImport"));
 
             Assert.Contains("列表内选择料型ID（1）与文件夹ID（3）不一致，是否需要强制导入？)", Ui.Boxes);
             Assert.Contains("料型导入成功！", Ui.Boxes);
@@ -202,12 +202,12 @@ namespace SolidWelding.Tests
             var f = Work.Main();
 
             Ui.Answer(bad);
-            Ui.Run(() => Ui.Click(f, "bnImprot"));
+            Ui.Run(() => Ui.Click(f, "bnImport"));
             Assert.Single(Ui.Boxes);
             Assert.Contains("[ERROR]", Work.Log);
 
             Ui.Answer(other, DialogResult.No);
-            Ui.Run(() => Ui.Click(f, "bnImprot"));
+            Ui.Run(() => Ui.Click(f, "bnImport"));
             Assert.Equal("列表内选择料型ID（1）与文件夹ID（3）不一致，是否需要强制导入？)", Ui.Boxes.Last());
             Assert.True(File.Exists("1/product.xml"));
             Assert.DoesNotContain("料型导入成功！", Ui.Boxes);
