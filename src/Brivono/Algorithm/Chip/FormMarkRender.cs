@@ -118,7 +118,6 @@ namespace Brivono.Algorithm.Chip
              isMagic = false;
              magicSize = 0;
 
-            rectRegion = null;
             rectRegion = new HalconDotNet.HRegion();
             rectRegion.GenEmptyRegion();
             grayValue = 0;
@@ -228,12 +227,12 @@ namespace Brivono.Algorithm.Chip
         /// <summary>
         /// 图像的显示比例列表
         /// </summary>
-        private const int DEFAULT_SCEAL_INDEX = 7;
-        private const int SCEAL_MAX_COUNT = 18;
+        private const int DEFAULT_SCALE_INDEX = 7;
+        private const int SCALE_MAX_COUNT = 18;
 
         /// <summary>
         /// View-rectangle multipliers per zoom step, indexed by _scale_index. Larger values make
-        /// the view cover more of the image, so the image appears smaller. SCEAL_MAX_COUNT must
+        /// the view cover more of the image, so the image appears smaller. SCALE_MAX_COUNT must
         /// equal the length of this array.
         /// </summary>
         private float[] _scale_level = new float[] {
@@ -573,8 +572,8 @@ namespace Brivono.Algorithm.Chip
                     // Window pixel -> fraction of window -> fraction of image through _renderRect.
                     // Example: the mouse at the middle of a view with X=0.25 and Width=0.5 gives
                     // 0.25 + 0.5 * 0.5 = 0.5 of the image width.
-                    double rateX = (double)(mseLocationX) / imgCtrlRealWidth;
-                    double rateY = (double)(mseLocationY) / imgCtrlRealHeight;
+                    double rateX = mseLocationX / imgCtrlRealWidth;
+                    double rateY = mseLocationY / imgCtrlRealHeight;
 
                     rateX = _renderRect.X + _renderRect.Width * rateX;  //rate*_renderRect.Width
                     rateY = _renderRect.Y + _renderRect.Height * rateY;//rate*_renderRect.Y
@@ -641,8 +640,6 @@ namespace Brivono.Algorithm.Chip
 
                                     if (smallInfos[i].Rect != null) //整个模板图区域 --- 方便查看和对比
                                     {
-                                        distanceR = 1000;   //记录当前鼠标click位置到最近的某个模板区域距离
-                                        distanceC = 0;
                                         // DistancePr returns a minimum distance of 0 when the
                                         // point lies inside the region, which marks a hit.
                                         smallInfos[i].Rect.DistancePr(CurY, CurX, out distanceR, out distanceC);
@@ -767,8 +764,8 @@ namespace Brivono.Algorithm.Chip
             Point mse = _hWin.PointToClient(p);
             double mseLocationY = mse.Y;
             double mseLocationX = mse.X;
-            double rateX = (double)(mseLocationX) / imgCtrlRealWidth;
-            double rateY = (double)(mseLocationY) / imgCtrlRealHeight;
+            double rateX = mseLocationX / imgCtrlRealWidth;
+            double rateY = mseLocationY / imgCtrlRealHeight;
 
             rateX = _renderRect.X + _renderRect.Width * rateX;  //rate*_renderRect.Width
             rateY = _renderRect.Y + _renderRect.Height * rateY;//rate*_renderRect.Y
@@ -799,8 +796,8 @@ namespace Brivono.Algorithm.Chip
                         // brush). The pan offset is measured from the press position against the
                         // rectangle saved at press time, not step by step, so drift cannot build up.
                         // Dragging right moves the view left.
-                        float offsetX = (float)(mse.X - _oldPoint.X);
-                        float offsetY = (float)(mse.Y - _oldPoint.Y);
+                        float offsetX = mse.X - _oldPoint.X;
+                        float offsetY = mse.Y - _oldPoint.Y;
                         float ratedX = offsetX / _hWin.WindowSize.Width;
                         float ratedY = offsetY / _hWin.WindowSize.Height;
                         float movedX = ratedX * _renderRect.Width;
@@ -910,8 +907,8 @@ namespace Brivono.Algorithm.Chip
             Point mse = _hWin.PointToClient(p);
             double mseLocationY = mse.Y;
             double mseLocationX = mse.X;
-            double rateX = (double)(mseLocationX) / imgCtrlRealWidth;
-            double rateY = (double)(mseLocationY) / imgCtrlRealHeight;
+            double rateX = mseLocationX / imgCtrlRealWidth;
+            double rateY = mseLocationY / imgCtrlRealHeight;
 
             rateX = _renderRect.X + _renderRect.Width * rateX;  //rate*_renderRect.Width
             rateY = _renderRect.Y + _renderRect.Height * rateY;//rate*_renderRect.Y
@@ -934,18 +931,18 @@ namespace Brivono.Algorithm.Chip
                     if (this.ShowImageType == ShowImageType.Fill)
                     {
                         this.menFill.CheckState = System.Windows.Forms.CheckState.Checked;
-                        this.memOriginSizeRate.CheckState = System.Windows.Forms.CheckState.Unchecked;
+                        this.menOriginSizeRate.CheckState = System.Windows.Forms.CheckState.Unchecked;
                     }
                     else
                     {
-                        this.memOriginSizeRate.CheckState = System.Windows.Forms.CheckState.Checked;
+                        this.menOriginSizeRate.CheckState = System.Windows.Forms.CheckState.Checked;
                         this.menFill.CheckState = System.Windows.Forms.CheckState.Unchecked;
                     }
                     // The menu checks are refreshed on every open so they reflect the current
                     // display state.
                     this.menLabel.CheckState = _defaultShowMarkType == ShowMarkType.Label ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
                     this.menPixel.CheckState = _defaultShowMarkType == ShowMarkType.Pixel ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
-                    this.memReal.CheckState = _defaultShowMarkType == ShowMarkType.Real ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
+                    this.menReal.CheckState = _defaultShowMarkType == ShowMarkType.Real ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
 
                     //出发右键菜单的显示
                     this.contextMenuStrip1.Show(this, mse);
@@ -1008,8 +1005,8 @@ namespace Brivono.Algorithm.Chip
                     Point mse = _hWin.PointToClient(p);
                     double mseLocationY = mse.Y;
                     double mseLocationX = mse.X;
-                    double translationX = (double)(mseLocationX) / imgCtrlRealWidth;   //平移X
-                    double translationY = (double)(mseLocationY) / imgCtrlRealHeight;  //平移Y
+                    double translationX = mseLocationX / imgCtrlRealWidth;   //平移X
+                    double translationY = mseLocationY / imgCtrlRealHeight;  //平移Y
 
                     // Wheel down moves to a higher index, which gives a larger view rectangle and
                     // so shows the image smaller. Wheel up zooms in.
@@ -1030,9 +1027,9 @@ namespace Brivono.Algorithm.Chip
                         return;
                     }
 
-                    if (_scale_index >= SCEAL_MAX_COUNT)
+                    if (_scale_index >= SCALE_MAX_COUNT)
                     {
-                        _scale_index = SCEAL_MAX_COUNT - 1;
+                        _scale_index = SCALE_MAX_COUNT - 1;
                         return;
                     }
                     float oldWidth = _renderRect.Width;
@@ -1435,9 +1432,9 @@ namespace Brivono.Algorithm.Chip
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(0f, 0f, 1f, 1f);
-                        // DEFAULT_SCEAL_INDEX points to the level 1.0 in _scale_level, the base
+                        // DEFAULT_SCALE_INDEX points to the level 1.0 in _scale_level, the base
                         // rectangle itself.
-                        _scale_index = DEFAULT_SCEAL_INDEX;
+                        _scale_index = DEFAULT_SCALE_INDEX;
                     }
                     else
                     {
@@ -1449,27 +1446,27 @@ namespace Brivono.Algorithm.Chip
                 else
                 {
                     float renderRectX, renderRectY, renderRectWidth, renderRectHeight;
-                    float wndWidthHeightRate = (float)_hWin.WindowSize.Width / (float)(_hWin.WindowSize.Height);
+                    float wndWidthHeightRate = (float)_hWin.WindowSize.Width / _hWin.WindowSize.Height;
                     _hImage.GetImageSize(out HTuple grabImageWidth, out HTuple grabImageHeight);
                     // Image aspect ratio (width/height). It is compared with the window's ratio to
                     // decide which axis fills the window; the other axis is widened beyond 0..1 so
                     // that pixels stay square.
-                    float gissize = (float)(long)grabImageWidth / (float)(long)grabImageHeight;
+                    float imgWidthHeightRate = (float)(long)grabImageWidth / (float)(long)grabImageHeight;
                     // The window is relatively wider than the image, so the height fills it and
                     // the width is stretched. Example: window 1000x500 (ratio 2) and image 800x800
                     // (ratio 1) give a width of 2 and X = -0.5, which centres the image with half
                     // a window of margin on each side.
-                    if (wndWidthHeightRate > gissize)
+                    if (wndWidthHeightRate > imgWidthHeightRate)
                     {
                         renderRectHeight = 1;
-                        renderRectWidth = (1 / gissize) * wndWidthHeightRate;
+                        renderRectWidth = (1 / imgWidthHeightRate) * wndWidthHeightRate;
                         renderRectY = 0;
                         renderRectX = -((renderRectWidth - 1) / 2);
                     }
                     else
                     {
                         renderRectWidth = 1;
-                        renderRectHeight = (1 * gissize) / wndWidthHeightRate;
+                        renderRectHeight = (1 * imgWidthHeightRate) / wndWidthHeightRate;
                         renderRectX = 0;
                         renderRectY = -((renderRectHeight - 1) / 2);
                     }
@@ -1480,7 +1477,7 @@ namespace Brivono.Algorithm.Chip
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(renderRectX, renderRectY, renderRectWidth, renderRectHeight);
-                        _scale_index = DEFAULT_SCEAL_INDEX;
+                        _scale_index = DEFAULT_SCALE_INDEX;
                     }
                     else
                     {
@@ -1508,7 +1505,7 @@ namespace Brivono.Algorithm.Chip
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void 等比例ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menOriginSizeRate_Click(object sender, EventArgs e)
         {
             SetShowImageType(ShowImageType.OriginSizeRate);
         }
@@ -1518,14 +1515,14 @@ namespace Brivono.Algorithm.Chip
             SetShowImageType(ShowImageType.Fill);
         }
 
-        private void menDefectRegion_Click(object sender, EventArgs e)
+        private void menPixel_Click(object sender, EventArgs e)
         {
             _defaultShowMarkType = ShowMarkType.Pixel;
 
             SetHImage(_hImage);
         }
 
-        private void memReal_Click(object sender, EventArgs e)
+        private void menReal_Click(object sender, EventArgs e)
         {
             _defaultShowMarkType = ShowMarkType.Real;
 
@@ -1558,11 +1555,11 @@ namespace Brivono.Algorithm.Chip
             this.components = new System.ComponentModel.Container();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.menFill = new System.Windows.Forms.ToolStripMenuItem();
-            this.memOriginSizeRate = new System.Windows.Forms.ToolStripMenuItem();
+            this.menOriginSizeRate = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.menLabel = new System.Windows.Forms.ToolStripMenuItem();
             this.menPixel = new System.Windows.Forms.ToolStripMenuItem();
-            this.memReal = new System.Windows.Forms.ToolStripMenuItem();
+            this.menReal = new System.Windows.Forms.ToolStripMenuItem();
             this.contextMenuStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -1570,11 +1567,11 @@ namespace Brivono.Algorithm.Chip
             // 
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menFill,
-            this.memOriginSizeRate,
+            this.menOriginSizeRate,
             this.toolStripSeparator1,
             this.menLabel,
             this.menPixel,
-            this.memReal});
+            this.menReal});
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             this.contextMenuStrip1.Size = new System.Drawing.Size(156, 120);
             // 
@@ -1585,12 +1582,12 @@ namespace Brivono.Algorithm.Chip
             this.menFill.Text = "填充";
             this.menFill.Click += new System.EventHandler(this.menFill_Click);
             // 
-            // memOriginSizeRate
+            // menOriginSizeRate
             // 
-            this.memOriginSizeRate.Name = "memOriginSizeRate";
-            this.memOriginSizeRate.Size = new System.Drawing.Size(155, 22);
-            this.memOriginSizeRate.Text = "原比例";
-            this.memOriginSizeRate.Click += new System.EventHandler(this.等比例ToolStripMenuItem_Click);
+            this.menOriginSizeRate.Name = "menOriginSizeRate";
+            this.menOriginSizeRate.Size = new System.Drawing.Size(155, 22);
+            this.menOriginSizeRate.Text = "原比例";
+            this.menOriginSizeRate.Click += new System.EventHandler(this.menOriginSizeRate_Click);
             // 
             // toolStripSeparator1
             // 
@@ -1609,14 +1606,14 @@ namespace Brivono.Algorithm.Chip
             this.menPixel.Name = "menPixel";
             this.menPixel.Size = new System.Drawing.Size(155, 22);
             this.menPixel.Text = "显示像素坐标";
-            this.menPixel.Click += new System.EventHandler(this.menDefectRegion_Click);
+            this.menPixel.Click += new System.EventHandler(this.menPixel_Click);
             // 
-            // memReal
+            // menReal
             // 
-            this.memReal.Name = "memReal";
-            this.memReal.Size = new System.Drawing.Size(155, 22);
-            this.memReal.Text = "显示激光坐标";
-            this.memReal.Click += new System.EventHandler(this.memReal_Click);
+            this.menReal.Name = "menReal";
+            this.menReal.Size = new System.Drawing.Size(155, 22);
+            this.menReal.Text = "显示激光坐标";
+            this.menReal.Click += new System.EventHandler(this.menReal_Click);
             // 
             // FormMarkRender
             // 
@@ -1633,11 +1630,11 @@ namespace Brivono.Algorithm.Chip
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
         private System.Windows.Forms.ToolStripMenuItem menFill;
-        private System.Windows.Forms.ToolStripMenuItem memOriginSizeRate;
+        private System.Windows.Forms.ToolStripMenuItem menOriginSizeRate;
         private System.Windows.Forms.ToolStripMenuItem menLabel;
         private System.Windows.Forms.ToolStripMenuItem menPixel;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
-        private System.Windows.Forms.ToolStripMenuItem memReal;
+        private System.Windows.Forms.ToolStripMenuItem menReal;
 
         #endregion
     }
