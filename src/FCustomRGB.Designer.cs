@@ -36,7 +36,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             numR = new Sunny.UI.UIDoubleUpDown();
             uiLabel2 = new Sunny.UI.UILabel();
             uiLabel1 = new Sunny.UI.UILabel();
-            lblChannelsCount = new Sunny.UI.UILabel();
+            lblR = new Sunny.UI.UILabel();
             toolTip1 = new System.Windows.Forms.ToolTip(components);
             tableLayoutMain.SuspendLayout();
             pnUp.SuspendLayout();
@@ -63,7 +63,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             pnUp.Controls.Add(numR);
             pnUp.Controls.Add(uiLabel2);
             pnUp.Controls.Add(uiLabel1);
-            pnUp.Controls.Add(lblChannelsCount);
+            pnUp.Controls.Add(lblR);
             pnUp.Dock = System.Windows.Forms.DockStyle.Fill;
             pnUp.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
             pnUp.Location = new System.Drawing.Point(832, 1);
@@ -146,16 +146,16 @@ namespace Brivono.Algorithm.SolidWelding.UI
             uiLabel1.Text = "：通道绿(G)";
             uiLabel1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // lblChannelsCount
+            // lblR
             // 
-            lblChannelsCount.AutoSize = true;
-            lblChannelsCount.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-            lblChannelsCount.Location = new System.Drawing.Point(3, 205);
-            lblChannelsCount.Name = "lblChannelsCount";
-            lblChannelsCount.Size = new System.Drawing.Size(97, 22);
-            lblChannelsCount.TabIndex = 36;
-            lblChannelsCount.Text = "：通道红(R)";
-            lblChannelsCount.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            lblR.AutoSize = true;
+            lblR.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+            lblR.Location = new System.Drawing.Point(3, 205);
+            lblR.Name = "lblR";
+            lblR.Size = new System.Drawing.Size(97, 22);
+            lblR.TabIndex = 36;
+            lblR.Text = "：通道红(R)";
+            lblR.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // FCustomRGB
             // 
@@ -177,7 +177,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
 
         private System.Windows.Forms.TableLayoutPanel tableLayoutMain;
         private Sunny.UI.UIPanel pnUp;
-        private Sunny.UI.UILabel lblChannelsCount;
+        private Sunny.UI.UILabel lblR;
         private System.Windows.Forms.ToolTip toolTip1;
         private Sunny.UI.UILabel uiLabel2;
         private Sunny.UI.UILabel uiLabel1;

@@ -37,9 +37,9 @@ namespace Brivono.Algorithm.SolidWelding.UI
             // all three are set.
             if (imgR != null && imgG != null && imgB != null)
             {
-                double f1 = (double)numR.Value;
-                double f2 = (double)numG.Value;
-                double f3 = (double)numB.Value;
+                double f1 = numR.Value;
+                double f2 = numG.Value;
+                double f3 = numB.Value;
                 var himg = ImgProcUtil.MergeImage(imgR, imgG, imgB, f1, f2, f3);
                 _hWin.SetHImage(himg, false, false);
             }
@@ -52,9 +52,9 @@ namespace Brivono.Algorithm.SolidWelding.UI
             imgB = _imgB;
             // Assigning images raises no ValueChanged, so the first preview is drawn here with the
             // current factors.
-            double f1 = (double)numR.Value;
-            double f2 = (double)numG.Value;
-            double f3 = (double)numB.Value;
+            double f1 = numR.Value;
+            double f2 = numG.Value;
+            double f3 = numB.Value;
             var himg = ImgProcUtil.MergeImage(imgR, imgG, imgB, f1, f2, f3);
             _hWin.SetHImage(himg, false, false);
         }
