@@ -35,7 +35,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.uiTabControl2 = new Sunny.UI.UITabControl();
             this.tpDefect = new System.Windows.Forms.TabPage();
             this.tabPage1 = new System.Windows.Forms.TabPage();
-            this.uiTabControl3 = new Sunny.UI.UITabControl();
+            this.tabInsType = new Sunny.UI.UITabControl();
             this.tabPage5 = new System.Windows.Forms.TabPage();
             this.proGrid1 = new System.Windows.Forms.PropertyGrid();
             this.tabPage6 = new System.Windows.Forms.TabPage();
@@ -43,7 +43,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.tableLayoutMain = new System.Windows.Forms.TableLayoutPanel();
             this.pnUp = new Sunny.UI.UIPanel();
             this.bnCheckModels = new Sunny.UI.UIButton();
-            this.uiButton1 = new Sunny.UI.UIButton();
+            this.bnNGLevel = new Sunny.UI.UIButton();
             this.bnLevel = new Sunny.UI.UIButton();
             this.bnSave = new Sunny.UI.UIButton();
             this.cbSaveMode = new Sunny.UI.UIComboBox();
@@ -78,7 +78,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.tableLayoutAll.SuspendLayout();
             this.uiTabControl2.SuspendLayout();
             this.tabPage1.SuspendLayout();
-            this.uiTabControl3.SuspendLayout();
+            this.tabInsType.SuspendLayout();
             this.tabPage5.SuspendLayout();
             this.tabPage6.SuspendLayout();
             this.tableLayoutMain.SuspendLayout();
@@ -149,7 +149,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             // 
             // tabPage1
             // 
-            this.tabPage1.Controls.Add(this.uiTabControl3);
+            this.tabPage1.Controls.Add(this.tabInsType);
             this.tabPage1.Location = new System.Drawing.Point(0, 40);
             this.tabPage1.Name = "tabPage1";
             this.tabPage1.Size = new System.Drawing.Size(200, 60);
@@ -157,25 +157,25 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.tabPage1.Text = "参数";
             this.tabPage1.UseVisualStyleBackColor = true;
             // 
-            // uiTabControl3
+            // tabInsType
             // 
-            this.uiTabControl3.Controls.Add(this.tabPage5);
-            this.uiTabControl3.Controls.Add(this.tabPage6);
-            this.uiTabControl3.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.uiTabControl3.DrawMode = System.Windows.Forms.TabDrawMode.OwnerDrawFixed;
-            this.uiTabControl3.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
-            this.uiTabControl3.ItemSize = new System.Drawing.Size(80, 40);
-            this.uiTabControl3.Location = new System.Drawing.Point(0, 0);
-            this.uiTabControl3.MainPage = "";
-            this.uiTabControl3.Margin = new System.Windows.Forms.Padding(1);
-            this.uiTabControl3.MenuStyle = Sunny.UI.UIMenuStyle.Custom;
-            this.uiTabControl3.Name = "uiTabControl3";
-            this.uiTabControl3.SelectedIndex = 0;
-            this.uiTabControl3.Size = new System.Drawing.Size(200, 60);
-            this.uiTabControl3.SizeMode = System.Windows.Forms.TabSizeMode.Fixed;
-            this.uiTabControl3.TabIndex = 40;
-            this.uiTabControl3.TabUnSelectedForeColor = System.Drawing.Color.FromArgb(240, 240, 240);
-            this.uiTabControl3.SelectedIndexChanged += new System.EventHandler(this.uiTabControl3_SelectedIndexChanged);
+            this.tabInsType.Controls.Add(this.tabPage5);
+            this.tabInsType.Controls.Add(this.tabPage6);
+            this.tabInsType.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tabInsType.DrawMode = System.Windows.Forms.TabDrawMode.OwnerDrawFixed;
+            this.tabInsType.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
+            this.tabInsType.ItemSize = new System.Drawing.Size(80, 40);
+            this.tabInsType.Location = new System.Drawing.Point(0, 0);
+            this.tabInsType.MainPage = "";
+            this.tabInsType.Margin = new System.Windows.Forms.Padding(1);
+            this.tabInsType.MenuStyle = Sunny.UI.UIMenuStyle.Custom;
+            this.tabInsType.Name = "tabInsType";
+            this.tabInsType.SelectedIndex = 0;
+            this.tabInsType.Size = new System.Drawing.Size(200, 60);
+            this.tabInsType.SizeMode = System.Windows.Forms.TabSizeMode.Fixed;
+            this.tabInsType.TabIndex = 40;
+            this.tabInsType.TabUnSelectedForeColor = System.Drawing.Color.FromArgb(240, 240, 240);
+            this.tabInsType.SelectedIndexChanged += new System.EventHandler(this.tabInsType_SelectedIndexChanged);
             // 
             // tabPage5
             // 
@@ -249,7 +249,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             // pnUp
             // 
             this.pnUp.Controls.Add(this.bnCheckModels);
-            this.pnUp.Controls.Add(this.uiButton1);
+            this.pnUp.Controls.Add(this.bnNGLevel);
             this.pnUp.Controls.Add(this.bnLevel);
             this.pnUp.Controls.Add(this.bnSave);
             this.pnUp.Controls.Add(this.cbSaveMode);
@@ -284,21 +284,21 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.bnCheckModels.Text = "混色空间";
             this.bnCheckModels.Click += new System.EventHandler(this.bnCheckModels_Click);
             // 
-            // uiButton1
+            // bnNGLevel
             // 
-            this.uiButton1.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.uiButton1.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
-            this.uiButton1.ForeSelectedColor = System.Drawing.Color.Empty;
-            this.uiButton1.Location = new System.Drawing.Point(1011, 70);
-            this.uiButton1.MinimumSize = new System.Drawing.Size(1, 1);
-            this.uiButton1.Name = "uiButton1";
-            this.uiButton1.RectSelectedColor = System.Drawing.Color.Empty;
-            this.uiButton1.ShowFocusLine = true;
-            this.uiButton1.Size = new System.Drawing.Size(122, 24);
-            this.uiButton1.StyleCustomMode = true;
-            this.uiButton1.TabIndex = 105;
-            this.uiButton1.Text = "优先级";
-            this.uiButton1.Click += new System.EventHandler(this.uiButton1_Click);
+            this.bnNGLevel.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.bnNGLevel.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
+            this.bnNGLevel.ForeSelectedColor = System.Drawing.Color.Empty;
+            this.bnNGLevel.Location = new System.Drawing.Point(1011, 70);
+            this.bnNGLevel.MinimumSize = new System.Drawing.Size(1, 1);
+            this.bnNGLevel.Name = "bnNGLevel";
+            this.bnNGLevel.RectSelectedColor = System.Drawing.Color.Empty;
+            this.bnNGLevel.ShowFocusLine = true;
+            this.bnNGLevel.Size = new System.Drawing.Size(122, 24);
+            this.bnNGLevel.StyleCustomMode = true;
+            this.bnNGLevel.TabIndex = 105;
+            this.bnNGLevel.Text = "优先级";
+            this.bnNGLevel.Click += new System.EventHandler(this.bnNGLevel_Click);
             // 
             // bnLevel
             // 
@@ -754,7 +754,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.tableLayoutAll.ResumeLayout(false);
             this.uiTabControl2.ResumeLayout(false);
             this.tabPage1.ResumeLayout(false);
-            this.uiTabControl3.ResumeLayout(false);
+            this.tabInsType.ResumeLayout(false);
             this.tabPage5.ResumeLayout(false);
             this.tabPage6.ResumeLayout(false);
             this.tableLayoutMain.ResumeLayout(false);
@@ -789,7 +789,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
         private Sunny.UI.UIButton bnNext;
         private System.Windows.Forms.TabPage tabPage1;
         private System.Windows.Forms.FolderBrowserDialog FBD;
-        private Sunny.UI.UITabControl uiTabControl3;
+        private Sunny.UI.UITabControl tabInsType;
         private System.Windows.Forms.TabPage tabPage5;
         private System.Windows.Forms.PropertyGrid proGrid1;
         private System.Windows.Forms.TabPage tabPage6;
@@ -813,7 +813,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
         private Sunny.UI.UILabel uiLabel1;
         private Sunny.UI.UIComboBox cbSaveType;
         private Sunny.UI.UILabel uiLabel2;
-        private Sunny.UI.UIButton uiButton1;
+        private Sunny.UI.UIButton bnNGLevel;
         private Sunny.UI.UIButton bnCheckModels;
     }
 }

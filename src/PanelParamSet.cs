@@ -354,7 +354,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 CurrProduct.GetPos(CurPos).MulRegions[currChannelID][node.Index] = (RegionInfo)proGrid1.SelectedObject;
                 AppUtil.ShowSuccessTip("参数暂存成功！");
                 AppLog.Info("料型" + CurrProduct.model + "工位" + CurPos + "通道" + (currChannelID + 1) + node.FullPath + "参数已修改");
-                AppLog.Info(e.ChangedItem.Parent.Parent.Label + " " + e.ChangedItem.Label.ToString() + ":从" + e.OldValue?.ToString() + "改为" + e.ChangedItem.Value?.ToString());
+                AppLog.Info(e.ChangedItem.Parent.Parent.Label + " " + e.ChangedItem.Label + ":从" + e.OldValue?.ToString() + "改为" + e.ChangedItem.Value?.ToString());
             }
             else
             {
@@ -407,7 +407,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
 
                     CreateCmd(filePath, true);
                     nImgIndex = 0;
-                    if (Cmds.Count > 0) ChechBNStatus();
+                    if (Cmds.Count > 0) CheckBNStatus();
                 }
                 catch (Exception exc)
                 {
@@ -416,17 +416,14 @@ namespace Brivono.Algorithm.SolidWelding.UI
             }
         }
 
-        private void CreateCmd(string sPath, bool needShow = false, int bIndex = 0)
+        private void CreateCmd(string sPath, bool needShow = false)
         {
             try
             {
                 //给Cmd赋值
                 ICmd cmd;
-                string[] name = sPath.Split('\\', '/');
                 string fileName = System.IO.Path.GetFileName(sPath);
                 string filePostfix = System.IO.Path.GetDirectoryName(sPath);
-                string waferTitle = name[name.Length - 2];
-                string chipName = name[name.Length - 1];
                 string[] nameSplit = fileName.Split('.');
                 string[] chipNameSplit = nameSplit[0].Split('-');
                 ResultInfo result = new ResultInfo();
@@ -512,14 +509,12 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 this.Cursor = System.Windows.Forms.Cursors.AppStarting;
                 for (int i = 0; i < ListImg.Count; i++)
                 {
-                    // bIndex is always 0 here, and CreateCmd does not use it.
-                    int bIndex = 0;
-                    CreateCmd(ListImg[i], false, bIndex);
+                    CreateCmd(ListImg[i]);
 
                     System.Windows.Forms.Application.DoEvents();
                 }
 
-                if (Cmds.Count > 0) ChechBNStatus();
+                if (Cmds.Count > 0) CheckBNStatus();
                 AppUtil.ShowInfoTip("批量读取照片结束:" + Cmds.Count);
             }
             catch (Exception ex)
@@ -580,7 +575,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
         /// Enables navigation from nImgIndex within ListImgIndex. Next needs a following entry,
         /// current needs 0 &lt;= index &lt; count, and previous needs index &gt; 0.
         /// </summary>
-        private void ChechBNStatus()
+        private void CheckBNStatus()
         {
             bnNext.Enabled = Cmds.Count > 0 && ListImgIndex.Count > 0 && nImgIndex < ListImgIndex.Count - 1;
             bnCurr.Enabled = Cmds.Count > 0 && ListImgIndex.Count > 0 && nImgIndex < ListImgIndex.Count && nImgIndex > -1;
@@ -622,7 +617,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         {
                             CreateCmd(files[j], true);
                             nImgIndex = 0;
-                            if (Cmds.Count > 0) ChechBNStatus();
+                            if (Cmds.Count > 0) CheckBNStatus();
                             if (ListImgIndex.Count > 0) AppUtil.ShowInfoTip("导入图片成功！");
                         }
                         else
@@ -723,14 +718,14 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 cmd.InspectDoneEvent -= OnInspectDone;
                 cmd.InspectDoneEvent += OnInspectDone;
                 BLL.CWP.AddShmImg(cmd);
-                ChechBNStatus();
+                CheckBNStatus();
             }
             // Without result display, the index list is cleared after queuing, so the navigation
             // buttons turn off.
             if (!bShow)
             {
                 ListImgIndex.Clear();
-                ChechBNStatus();
+                CheckBNStatus();
             }
         }
 
@@ -746,7 +741,6 @@ namespace Brivono.Algorithm.SolidWelding.UI
             if (!AppCfg.Cfg.showMode)
             {
                 cmd.Dispose();
-                cmd = null;
                 Cmds.Remove(result.BigIndex);
             }
             if (bShow)
@@ -843,8 +837,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                                     {
                                         if (!lstSmall.RegionResult[i][l][m])
                                         {
-                                            var lst = lstRegion[l].DefectCounts;
-                                            lst[m]++;
+                                            lstRegion[l].DefectCounts[m]++;
                                         }
                                     }
                                 }
@@ -878,13 +871,13 @@ namespace Brivono.Algorithm.SolidWelding.UI
         #endregion
 
 
-        private void uiTabControl3_SelectedIndexChanged(object sender, EventArgs e)
+        private void tabInsType_SelectedIndexChanged(object sender, EventArgs e)
         {
             TreeNode node = tvRegions.SelectedNode;
             if (node != null)
             {
-                CurrProduct.GetPos(CurPos).MulRegions[currChannelID][node.Index].InsType = (InspectType)uiTabControl3.SelectedIndex;
-                if (uiTabControl3.SelectedIndex == 0)
+                CurrProduct.GetPos(CurPos).MulRegions[currChannelID][node.Index].InsType = (InspectType)tabInsType.SelectedIndex;
+                if (tabInsType.SelectedIndex == 0)
                     proGrid1.SelectedObject = CurrProduct.GetPos(CurPos).MulRegions[currChannelID][node.Index];
                 else
                     proGrid2.SelectedObject = CurrProduct.GetPos(CurPos).MulRegions[currChannelID][node.Index];
@@ -925,8 +918,8 @@ namespace Brivono.Algorithm.SolidWelding.UI
             TreeNode node = e.Node;
             // Remembered so InitRegion can reselect this node after a reload.
             currRegionIDs[currChannelID] = node.Index;
-            CurrProduct.GetPos(CurPos).MulRegions[currChannelID][node.Index].InsType = (InspectType)uiTabControl3.SelectedIndex;
-            if (uiTabControl3.SelectedIndex == 0)
+            CurrProduct.GetPos(CurPos).MulRegions[currChannelID][node.Index].InsType = (InspectType)tabInsType.SelectedIndex;
+            if (tabInsType.SelectedIndex == 0)
             {
                 // Clearing the grid before assigning the same object forces it to rebuild its
                 // rows.
@@ -967,12 +960,6 @@ namespace Brivono.Algorithm.SolidWelding.UI
 
             var currProduct = CurrProduct;
 
-            foreach (List<RegionInfo> regions in currProduct.GetPos(CurPos).MulRegions)
-            {
-                foreach (RegionInfo item in regions)
-                {
-                }
-            }
             currProduct.GetPos(CurPos).MergeChannel = ckMergeChannel.Checked;
             currProduct.SaveType = (SaveNGType)cbSaveType.SelectedIndex;
             currProduct.SaveMode = (SaveNGMode)cbSaveNGMode.SelectedIndex;
@@ -988,7 +975,6 @@ namespace Brivono.Algorithm.SolidWelding.UI
         private void bnLevel_Click(object sender, EventArgs e)
         {
             FColorPicker fColorPicker = new FColorPicker();
-            int regionID = currRegionIDs[currChannelID];
 
             if (fColorPicker.ShowDialog() == DialogResult.OK)
             {
@@ -1054,8 +1040,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     _HWin.SetHImage();
                     var check = new CheckTool();
                     byte[] bytes = null;
-                    IntPtr ptr = new IntPtr();
-                    
+
                     if (CurrImg != null && CurrImg.IsInitialized())
                     {
                         CurrImg.GetImageSize(out int width, out int height);
@@ -1082,12 +1067,12 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         }
                         // Per-channel buffers and the loop all assume a 3-channel 8-bit image;
                         // other image types fail in the pointer or copy calls.
-                        var result1 = check.CheckStd(bytes, 3, width, height, 2997.5, out List<double> lasterPoints);
+                        var result1 = check.CheckStd(bytes, 3, width, height, 2997.5, out List<double> laserPoints);
                         AppLog.Info("棋盘格标准片：" + result1);
-                        result1 = BLL.CWP.checkTool.CheckLaserPoint(bytes, 3, width, height, out lasterPoints);
-                        for (int i = 0; i < lasterPoints.Count; i++)
+                        result1 = BLL.CWP.checkTool.CheckLaserPoint(bytes, 3, width, height, out laserPoints);
+                        for (int i = 0; i < laserPoints.Count; i++)
                         {
-                            AppLog.Info("激光" + (i + 1) + "点偏移：" + lasterPoints[i]);
+                            AppLog.Info("激光" + (i + 1) + "点偏移：" + laserPoints[i]);
                         }
                     }
                     else
@@ -1102,12 +1087,12 @@ namespace Brivono.Algorithm.SolidWelding.UI
             }
         }
 
-        private void uiButton1_Click(object sender, EventArgs e)
+        private void bnNGLevel_Click(object sender, EventArgs e)
         {
-            FNGLevel fAiNGLevel = new FNGLevel();
-            if (fAiNGLevel.InitData())
+            FNGLevel fNGLevel = new FNGLevel();
+            if (fNGLevel.InitData())
             {
-                fAiNGLevel.ShowDialog();
+                fNGLevel.ShowDialog();
             }
         }
 

@@ -214,10 +214,10 @@ namespace SolidWelding.Tests
                 Assert.Equal("区域1-焊盘(10201)", F<TreeView>("tvRegions").Nodes[0].Text);
                 Assert.Same(region, F<PropertyGrid>("proGrid1").SelectedObject);
                 F<TabControl>("uiTabControl2").SelectedIndex = 1;
-                F<TabControl>("uiTabControl3").SelectedIndex = 1;
+                F<TabControl>("tabInsType").SelectedIndex = 1;
                 Assert.Same(region, F<PropertyGrid>("proGrid2").SelectedObject);
                 Assert.Equal(InspectType.Special, region.InsType);
-                F<TabControl>("uiTabControl3").SelectedIndex = 0;
+                F<TabControl>("tabInsType").SelectedIndex = 0;
                 Edit(F<PropertyGrid>("proGrid1"), "行偏移", "5");
                 F<ComboBox>("cbSaveMode").SelectedIndex = 2;
                 F<CheckBox>("ckMergeChannel").Checked = true;
@@ -251,7 +251,7 @@ namespace SolidWelding.Tests
             Assert.IsType<Brivono.ToolKit.WPF.ColorPicker.FColorPicker>(picker);
 
             var classes = new List<string>();
-            foreach (string button in new[] { "uiButton1", "bnAIDefectLevel" })
+            foreach (string button in new[] { "bnNGLevel", "bnAIDefectLevel" })
             {
                 Ui.Answer((Action<Form>)(d =>
                 {
