@@ -52,7 +52,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.bnReduceRegion = new Sunny.UI.UIButton();
             this.rbAdd = new Sunny.UI.UIRadioButton();
             this.rbSub = new Sunny.UI.UIRadioButton();
-            this.uiButton2 = new Sunny.UI.UIButton();
+            this.bnClearSub = new Sunny.UI.UIButton();
             this.tabPage7 = new System.Windows.Forms.TabPage();
             this.rdRect = new Sunny.UI.UIRadioButton();
             this.rdCircle = new Sunny.UI.UIRadioButton();
@@ -66,7 +66,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.ckSmooth = new Sunny.UI.UICheckBox();
             this.txtSmooth = new Sunny.UI.UITextBox();
             this.ckSMReverse = new Sunny.UI.UICheckBox();
-            this.ckFIll = new Sunny.UI.UICheckBox();
+            this.ckFill = new Sunny.UI.UICheckBox();
             this.ckFillReverse = new Sunny.UI.UICheckBox();
             this.ckFillArea = new Sunny.UI.UICheckBox();
             this.txtFill = new Sunny.UI.UITextBox();
@@ -91,7 +91,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.bnImport = new Sunny.UI.UIButton();
             this.tvRegions = new Sunny.UI.UITreeView();
             this.bnSaveRegion = new Sunny.UI.UIButton();
-            this.uiButton23 = new Sunny.UI.UIButton();
+            this.bnSaveLaser = new Sunny.UI.UIButton();
             this.ckChangeRegion = new Sunny.UI.UICheckBox();
             this.uiLabel16 = new Sunny.UI.UILabel();
             this.txtLength1 = new Sunny.UI.UITextBox();
@@ -452,7 +452,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.tabPage3.Controls.Add(this.bnReduceRegion);
             this.tabPage3.Controls.Add(this.rbAdd);
             this.tabPage3.Controls.Add(this.rbSub);
-            this.tabPage3.Controls.Add(this.uiButton2);
+            this.tabPage3.Controls.Add(this.bnClearSub);
             this.tabPage3.Location = new System.Drawing.Point(0, 36);
             this.tabPage3.Name = "tabPage3";
             this.tabPage3.Size = new System.Drawing.Size(428, 407);
@@ -553,14 +553,14 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.rbSub.TabIndex = 10;
             this.rbSub.Text = "去除";
             // 
-            // uiButton2
+            // bnClearSub
             // 
-            this.uiButton2.Location = new System.Drawing.Point(10, 185);
-            this.uiButton2.Name = "uiButton2";
-            this.uiButton2.Size = new System.Drawing.Size(110, 35);
-            this.uiButton2.TabIndex = 11;
-            this.uiButton2.Text = "清除掩膜";
-            this.uiButton2.Click += new System.EventHandler(this.bnClearSub_Click);
+            this.bnClearSub.Location = new System.Drawing.Point(10, 185);
+            this.bnClearSub.Name = "bnClearSub";
+            this.bnClearSub.Size = new System.Drawing.Size(110, 35);
+            this.bnClearSub.TabIndex = 11;
+            this.bnClearSub.Text = "清除掩膜";
+            this.bnClearSub.Click += new System.EventHandler(this.bnClearSub_Click);
             // 
             // tabPage7
             // 
@@ -628,7 +628,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.bnDrawManual.Size = new System.Drawing.Size(110, 35);
             this.bnDrawManual.TabIndex = 5;
             this.bnDrawManual.Text = "拖拽ROI";
-            this.bnDrawManual.Click += new System.EventHandler(this.uiButton1_Click);
+            this.bnDrawManual.Click += new System.EventHandler(this.bnDrawManual_Click);
             // 
             // bnAdd
             // 
@@ -653,7 +653,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.tabPage5.Controls.Add(this.ckSmooth);
             this.tabPage5.Controls.Add(this.txtSmooth);
             this.tabPage5.Controls.Add(this.ckSMReverse);
-            this.tabPage5.Controls.Add(this.ckFIll);
+            this.tabPage5.Controls.Add(this.ckFill);
             this.tabPage5.Controls.Add(this.ckFillReverse);
             this.tabPage5.Controls.Add(this.ckFillArea);
             this.tabPage5.Controls.Add(this.txtFill);
@@ -698,13 +698,13 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.ckSMReverse.TabIndex = 2;
             this.ckSMReverse.Text = "取反";
             // 
-            // ckFIll
+            // ckFill
             // 
-            this.ckFIll.AutoSize = true;
-            this.ckFIll.Location = new System.Drawing.Point(10, 50);
-            this.ckFIll.Name = "ckFIll";
-            this.ckFIll.TabIndex = 3;
-            this.ckFIll.Text = "填充";
+            this.ckFill.AutoSize = true;
+            this.ckFill.Location = new System.Drawing.Point(10, 50);
+            this.ckFill.Name = "ckFill";
+            this.ckFill.TabIndex = 3;
+            this.ckFill.Text = "填充";
             // 
             // ckFillReverse
             // 
@@ -869,7 +869,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.tabPage4.Controls.Add(this.bnImport);
             this.tabPage4.Controls.Add(this.tvRegions);
             this.tabPage4.Controls.Add(this.bnSaveRegion);
-            this.tabPage4.Controls.Add(this.uiButton23);
+            this.tabPage4.Controls.Add(this.bnSaveLaser);
             this.tabPage4.Controls.Add(this.ckChangeRegion);
             this.tabPage4.Controls.Add(this.uiLabel16);
             this.tabPage4.Controls.Add(this.txtLength1);
@@ -937,14 +937,14 @@ namespace Brivono.Algorithm.SolidWelding.UI
             this.bnSaveRegion.Text = "保存区域";
             this.bnSaveRegion.Click += new System.EventHandler(this.bnSaveRegion_Click);
             // 
-            // uiButton23
+            // bnSaveLaser
             // 
-            this.uiButton23.Location = new System.Drawing.Point(136, 290);
-            this.uiButton23.Name = "uiButton23";
-            this.uiButton23.Size = new System.Drawing.Size(140, 35);
-            this.uiButton23.TabIndex = 6;
-            this.uiButton23.Text = "保存激光区域";
-            this.uiButton23.Click += new System.EventHandler(this.uiButton23_Click);
+            this.bnSaveLaser.Location = new System.Drawing.Point(136, 290);
+            this.bnSaveLaser.Name = "bnSaveLaser";
+            this.bnSaveLaser.Size = new System.Drawing.Size(140, 35);
+            this.bnSaveLaser.TabIndex = 6;
+            this.bnSaveLaser.Text = "保存激光区域";
+            this.bnSaveLaser.Click += new System.EventHandler(this.bnSaveLaser_Click);
             // 
             // ckChangeRegion
             // 

@@ -44,7 +44,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         var m = CurrProduct.GetPos(CurPos).FineMatchs[currChannelID];
                         modelData.ReadShapeModel(filePath);
                         modelData.SetShapeModelParam("min_contrast", m.contrast);
-                        HImage image = SpaceImages[(int)m.imgspace];
+                        HImage image = SpaceImages[m.imgspace];
                         // Angles are stored in degrees and minScore as a percentage, so minScore
                         // 70 becomes 0.7. Only one match is requested, so the casts below read
                         // that single result.
@@ -69,7 +69,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         // The rough template was built on a downscaled image, so the search runs
                         // at 1/ResizeRate size. With ResizeRate 4, a 2000×1600 image is searched
                         // at 500×400.
-                        HImage image = SpaceImages[(int)m.imgspace].ZoomImageFactor(1.0 / CurrProduct.GetPos(CurPos).ResizeRate, 1.0 / CurrProduct.GetPos(CurPos).ResizeRate, "constant");
+                        HImage image = SpaceImages[m.imgspace].ZoomImageFactor(1.0 / CurrProduct.GetPos(CurPos).ResizeRate, 1.0 / CurrProduct.GetPos(CurPos).ResizeRate, "constant");
                         // The image is reduced to one channel before the correlation search. A
                         // single-channel image is left as it is.
                         if (image.CountChannels() > 1)
@@ -82,8 +82,8 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         // Match coordinates are scaled back to full size, so row 100 at ResizeRate
                         // 4 becomes 400. The angle needs no scaling because rotation does not
                         // depend on scale.
-                        Rows = (HTuple)Rows * CurrProduct.GetPos(CurPos).ResizeRate;
-                        Cols = (HTuple)Cols * CurrProduct.GetPos(CurPos).ResizeRate;
+                        Rows = Rows * CurrProduct.GetPos(CurPos).ResizeRate;
+                        Cols = Cols * CurrProduct.GetPos(CurPos).ResizeRate;
                     }
                     else
                     {
@@ -104,13 +104,13 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         xLDContModel.ReadObject(contoursFilePath);//*Contours XLD
                         // The saved model contour is moved from the stored model pose to the found
                         // pose, so the overlay shows how well the match fits.
-                        HHomMat2D HomMat2DIdentity = new HHomMat2D();
+                        HHomMat2D homMat2D = new HHomMat2D();
                         //*计算位置偏移矩阵
-                        HomMat2DIdentity.VectorAngleToRigid(CurrProduct.GetPos(CurPos).ModelRows[currChannelID],
+                        homMat2D.VectorAngleToRigid(CurrProduct.GetPos(CurPos).ModelRows[currChannelID],
                         CurrProduct.GetPos(CurPos).ModelCols[currChannelID],
                         CurrProduct.GetPos(CurPos).ModelAngles[currChannelID], (double)Rows, (double)Cols, (double)angle);
-                        HXLDCont ImageAffinexldReire = xLDContModel.AffineTransContourXld(HomMat2DIdentity);
-                        _HWin.DispXld(ImageAffinexldReire, true, false, false);
+                        HXLDCont transContour = xLDContModel.AffineTransContourXld(homMat2D);
+                        _HWin.DispXld(transContour, true, false, false);
                     }
                     AppUtil.ShowInfoBox("计算成功，请保存参数！");
                 }
@@ -169,37 +169,35 @@ namespace Brivono.Algorithm.SolidWelding.UI
 
         private void ShowMatchRegion()
         {
-            TreeNode Selectnode = tvRegions.SelectedNode;
+            TreeNode selectNode = tvRegions.SelectedNode;
             // Without a selected region node there is nothing to show.
-            if (Selectnode == null) return;
+            if (selectNode == null) return;
             // The selected tree node becomes the current region of this channel, which the
             // template dialogs later read.
-            currRegionIDs[currChannelID] = Selectnode.Index;
+            currRegionIDs[currChannelID] = selectNode.Index;
 
             if (ckShowMatchLocal.Checked)
             {
-                HShapeModel modelData = new HShapeModel();
-
                 ASCIIEncoding asciiEncoding = new ASCIIEncoding();
                 byte[] ii = new byte[] { (byte)(97 + currChannelID) };
                 string channelName = asciiEncoding.GetString(ii);//convert the byte to string
                 if (SavedRegions[currRegionIDs[currChannelID]] != null)
                 {
                     //*计算位置偏移矩阵
-                    HHomMat2D HomMat2DIdentity = new HHomMat2D();
+                    HHomMat2D homMat2D = new HHomMat2D();
                     // This builds a rigid transform from the region pose (reference pose plus the
                     // region's own offset) to the template pose. It places the saved region in the
                     // frame of the small_ image shown below.
                     // Chip nodes come first in the tree and have no offsets; region nodes follow them.
                     RegionInfo reg = currRegionIDs[currChannelID] < chipRegionCount ? new RegionInfo() : CurrProduct.GetPos(CurPos).MulRegions[currChannelID][currRegionIDs[currChannelID] - chipRegionCount];
-                    HomMat2DIdentity.VectorAngleToRigid(
+                    homMat2D.VectorAngleToRigid(
                     CurrProduct.GetPos(CurPos).RegionModelRows[currChannelID] + reg.OffsetRow,
                     CurrProduct.GetPos(CurPos).RegionModelCols[currChannelID] + reg.OffsetCol,
                     CurrProduct.GetPos(CurPos).RegionModelAngles[currChannelID] + reg.OffsetAngle,
                      CurrProduct.GetPos(CurPos).ModelRows[currChannelID], CurrProduct.GetPos(CurPos).ModelCols[currChannelID],
                      CurrProduct.GetPos(CurPos).ModelAngles[currChannelID]);
 
-                    HRegion curShowRegion = SavedRegions[currRegionIDs[currChannelID]].AffineTransRegion(HomMat2DIdentity, "nearest_neighbor");
+                    HRegion curShowRegion = SavedRegions[currRegionIDs[currChannelID]].AffineTransRegion(homMat2D, "nearest_neighbor");
 
                     HImage curHImage = new HImage();
                     curHImage.ReadImage(CurrProduct.id + "/Pos" + CurPos.ToString() + "/small_" + channelName + ".bmp");
@@ -212,20 +210,13 @@ namespace Brivono.Algorithm.SolidWelding.UI
             {
                 if (drawRegion) drawRegion = false;
                 _HWin.SetHImage(CropImages[currChannelID], false, false);
-                if (SavedRegions[Selectnode.Index] != null)
+                if (SavedRegions[selectNode.Index] != null)
                 {
-                    _HWin.DispObj(SavedRegions[Selectnode.Index], true, false, true);
+                    _HWin.DispObj(SavedRegions[selectNode.Index], true, false, true);
                 }
 
                 drawRegion = true;
 
-            }
-
-            for (int i = 0; i < SavedRegions.Count; i++)
-            {
-                if (tvRegions.Nodes[i].Checked)
-                {
-                }
             }
         }
         private void ckRect_CheckedChanged(object sender, EventArgs e)
@@ -254,10 +245,6 @@ namespace Brivono.Algorithm.SolidWelding.UI
             {
                 AppUtil.ShowErrorBox(ee.Message);
             }
-            finally
-            {
-
-            }
         }
 
         private void bnClearSub_Click(object sender, EventArgs e)
@@ -268,7 +255,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             ProcSubRegion = null;
         }
 
-        private void uiButton1_Click(object sender, EventArgs e)
+        private void bnDrawManual_Click(object sender, EventArgs e)
         {
             if (rdRect.Checked)
             {
@@ -313,7 +300,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             f.ChannelIndex = currChannelID + 1;
             f.RegionIndex = currRegionIDs[currChannelID] + 1;
             // Without a crop image for this channel, the dialog opens with no image.
-            if (CropImages.Count > currChannelID && currChannelID >= 0 &&  CropImages.Count > currChannelID && CropImages[currChannelID] != null)
+            if (CropImages.Count > currChannelID && currChannelID >= 0 && CropImages[currChannelID] != null)
                 f.SetHImage(CropImages[currChannelID].Clone());
             f.ShowDialog();
         }
@@ -348,9 +335,8 @@ namespace Brivono.Algorithm.SolidWelding.UI
         /// This saves the checked processing regions of the current channel as one laser region
         /// file.
         /// </summary>
-        private void uiButton23_Click(object sender, EventArgs e)
+        private void bnSaveLaser_Click(object sender, EventArgs e)
         {
-           var pd = CurrProduct;
             string filePath = CurrProduct.id + "/Pos" + (cbPos.SelectedIndex + 1).ToString() + "/";
             HRegion curRegion = new HRegion();
             curRegion.GenEmptyRegion();
@@ -423,7 +409,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             _HWin.imgChannel = currChannelID + 1;
             if (CropImages != null)
             {
-                if ( CropImages.Count > currChannelID && currChannelID >= 0 && CropImages.Count > currChannelID && CropImages[currChannelID] != null)
+                if ( CropImages.Count > currChannelID && currChannelID >= 0 && CropImages[currChannelID] != null)
                 {
                     if (CropImages[currChannelID].CountChannels() == 3)
                     {

@@ -135,7 +135,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             // Channel index maps to a letter for file names: channel 0 gives "a", channel 2 gives
             // "c".
             ASCIIEncoding ascii = new ASCIIEncoding();
-            byte[] byteArray = new byte[] { (byte)((int)'a' + currChannelID) };
+            byte[] byteArray = new byte[] { (byte)('a' + currChannelID) };
             var cha = ascii.GetString(byteArray);
             var filename = (CurrProduct.id.ToString() + "/Pos" + CurPos.ToString() + "/smallregion_" + cha + ".bmp");
             if (!AppUtil.ShowAskBox("导入模板图片会覆盖当前制作区域图片，确定要替换吗？"))
@@ -311,7 +311,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     region = reg;
                 }
             }
-            if (ckFIll.Checked)
+            if (ckFill.Checked)
             {
                 // FillUp closes all holes; the reverse option keeps only the holes. Area-limited
                 // filling applies only when full filling is off, and fills holes with area 1 to
@@ -458,7 +458,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 filename = "chip_region_" + currChannelID.ToString() + "_" + id.ToString() + ".tif";
 
                 ASCIIEncoding ascii = new ASCIIEncoding();
-                byte[] byteArray = new byte[] { (byte)((int)'a' + currChannelID) };
+                byte[] byteArray = new byte[] { (byte)('a' + currChannelID) };
                 var cha = ascii.GetString(byteArray);
                 // The shape model file is keyed by node index, not chip id.
                 var smallRegionFilename = "small_" + cha + "_Chip_" + tvRegions.SelectedNode.Index.ToString() + ".shm";
@@ -522,10 +522,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 _HWin.HWin.HalconWindow.SetColored(12);
             }
             // With nothing checked, no file is written and no message is shown.
-            if (selObj.CountObj() <= 0)
-            {
-            }
-            else
+            if (selObj.CountObj() > 0)
             {
                 // Checked components are merged into a single region, so the saved file holds one
                 // object.
@@ -676,8 +673,6 @@ namespace Brivono.Algorithm.SolidWelding.UI
         }
         private void OnDrawMouseUp(HRegion drawROI)
         {
-            addsubRegion = new HRegion();
-            addsubRegion.GenEmptyRegion();
             // Clone before disposing the drawn ROI so addsubRegion outlives it. Clearing DrawROI
             // makes the next drawing start fresh.
             addsubRegion = drawROI.Clone();

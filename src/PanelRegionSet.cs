@@ -70,7 +70,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             _HWin.ReduceDown += new ReduceMouseDown(OnReduceDown);
 
             _HWin.PaintUp += new PaintMouseUp(_HWin_PaintUp);
-            _HWin.PaintEvent += new PaintEventHandler(_Hwin_Paint);
+            _HWin.PaintEvent += new PaintEventHandler(_HWin_Paint);
             _HWin.SubDown += new SubMouseDown(OnSubDown);
 
             _HWin.DrawUp += new DrawManualUp(OnDrawMouseUp);
@@ -164,7 +164,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
         private UICheckBox ckSMReverse;
         private UICheckBox ckDilaReverse;
         private UICheckBox ckEroReverse;
-        private UICheckBox ckFIll;
+        private UICheckBox ckFill;
         private UICheckBox ckEroInner;
         private UIButton bnSaveRegion;
         private UITreeView tvProcRegions;
@@ -208,7 +208,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
         private UITabControl uiTabControl2;
         private TabPage tabPage2;
         private TabPage tabPage4;
-        private UIButton uiButton23;
+        private UIButton bnSaveLaser;
         private TableLayoutPanel tableLayoutPanel1;
         private UIPanel uiPanel2;
         private UILabel uiLabel4;
@@ -217,7 +217,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
         private UILabel uiLabel5;
         private UICheckBox uiCheckBox1;
         private UIButton uiButton1;
-        private UIButton uiButton2;
+        private UIButton bnClearSub;
         private UILabel uiLabel7;
         private UITextBox uiTextBox1;
         private UILabel uiLabel8;
@@ -351,7 +351,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
         /// Merging everything with the stroke before Connection joins pieces that the stroke made
         /// touch into one component.
         /// </summary>
-        private void _Hwin_Paint(HRegion roi)
+        private void _HWin_Paint(HRegion roi)
         {
             if (SegRegions != null)
             {
@@ -424,7 +424,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                     }
                     SegRegions = SegRegions.Difference(addRegion);//减去绘制区域会增加更多的细小区域，需要去掉细小区域
                     // Only components whose area lies between txtAreaDown and txtAreaUp are kept.
-                    SegRegions = SegRegions.SelectShape("area", "and", (double)txtAreaDown.Value, (double)txtAreaUp.Value);
+                    SegRegions = SegRegions.SelectShape("area", "and", txtAreaDown.Value, txtAreaUp.Value);
                     Areas = SegRegions.AreaCenter(out Rows, out Cols);
                     // When no component survives, nothing is redrawn and the add button keeps its
                     // state.
@@ -465,7 +465,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
 
                         SegRegions = SegRegions.Connection();
                         ProcRegion(ref SegRegions);
-                        SegRegions = SegRegions.SelectShape("area", "and", (double)txtAreaDown.Value, (double)txtAreaUp.Value);
+                        SegRegions = SegRegions.SelectShape("area", "and", txtAreaDown.Value, txtAreaUp.Value);
                         Areas = SegRegions.AreaCenter(out Rows, out Cols);
                         if (Areas.TupleLength() > 0)
                         {
@@ -525,10 +525,10 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         SegRegions = SegRegions.Difference(ProcSubRegion);
                     }
                     SegRegions = SegRegions.Connection();
-                    SegRegions = SegRegions.SelectShape("area", "and", (double)txtAreaDown.Value, (double)txtAreaUp.Value);
+                    SegRegions = SegRegions.SelectShape("area", "and", txtAreaDown.Value, txtAreaUp.Value);
                     ProcRegion(ref SegRegions);
                     // The area range is applied again to whatever ProcRegion returns.
-                    SegRegions = SegRegions.SelectShape("area", "and", (double)txtAreaDown.Value, (double)txtAreaUp.Value);
+                    SegRegions = SegRegions.SelectShape("area", "and", txtAreaDown.Value, txtAreaUp.Value);
                     Areas = SegRegions.AreaCenter(out Rows, out Cols);
                     if (Areas.TupleLength() > 0)
                     {

@@ -256,8 +256,8 @@ namespace SolidWelding.Tests
             var cases = new (string options, double area, double tolerance)[]
             {
                 ("", 12600, 0),
-                ("ckFIll", 14400, 0),                                  // hole filled
-                ("ckFIll ckFillReverse", 1800, 0),                     // the hole alone
+                ("ckFill", 14400, 0),                                  // hole filled
+                ("ckFill ckFillReverse", 1800, 0),                     // the hole alone
                 ("ckFillArea txtFill=1000", 12600, 0),                 // hole larger than the limit
                 ("ckDila txtDila=3", 122 * 122 - 58 * 28, 0),
                 ("ckDila ckDilaReverse txtDila=3", 122 * 122 - 58 * 28 - 12600, 0),
@@ -268,7 +268,7 @@ namespace SolidWelding.Tests
                 ("ckSmooth txtSmooth=20", 14000, 100),                 // hole closed, outer corners rounded off
                 ("ckSmooth ckSMReverse txtSmooth=20", 400, 100),       // the rounded-off corners
             };
-            string[] boxes = { "ckSmooth", "ckSMReverse", "ckFIll", "ckFillReverse", "ckFillArea", "ckDila", "ckDilaReverse", "ckEroOuter", "ckEroReverse", "ckEroInner" };
+            string[] boxes = { "ckSmooth", "ckSMReverse", "ckFill", "ckFillReverse", "ckFillArea", "ckDila", "ckDilaReverse", "ckEroOuter", "ckEroReverse", "ckEroInner" };
             foreach (var c in cases)
             {
                 Ui.Run(() =>
@@ -371,7 +371,7 @@ namespace SolidWelding.Tests
             Assert.Equal(0, Ui.Run(() => Area(F<HRegion>("ProcSubRegion"))));
             Click(180, 150, MouseButtons.Right);
             Assert.True(Ui.Run(() => F<Button>("bnReduceRegion").Enabled));
-            Press("uiButton2");
+            Press("bnClearSub");
             Assert.Null(Ui.Run(() => F<HRegion>("ProcSubRegion")));
             Work.Close(f);
         }
@@ -420,7 +420,7 @@ namespace SolidWelding.Tests
             Select(1);
             Ui.Run(() => { F<CheckBox>("ckChangeRegion").Checked = true; F<TextBox>("txtLength1").Text = "20"; F<TextBox>("txtLength2").Text = "30"; });
             Press("bnSaveRegion");
-            Press("uiButton23");
+            Press("bnSaveLaser");
             Assert.Equal(new[] { "芯片区域1(1200)", "区域1-焊盘(651)" }, Labels("tvRegions"));
             var saved = new HRegion();
             saved.ReadRegion("1/Pos1/region_0_1.tif");
