@@ -441,17 +441,17 @@ namespace Brivono.Algorithm.SolidWelding.UI
                         var img = CropImages[currChannelID].Clone();
                         SpaceImages.Add(img);
 
-                        var imgB3 = img.Decompose3(out HImage L2, out HImage L3);
-                        var imgG1 = imgB3.Rgb3ToGray(L2, L3);
+                        var imgR = img.Decompose3(out HImage imgG, out HImage imgB);
+                        var imgGray = imgR.Rgb3ToGray(imgG, imgB);
 
-                        var imgHSV1 = imgB3.TransFromRgb(L2, L3, out HImage L5, out HImage L6, "hsv");
-                        SpaceImages.Add(imgG1);//1
-                        SpaceImages.Add(imgB3);
-                        SpaceImages.Add(L2);
-                        SpaceImages.Add(L3);
-                        SpaceImages.Add(imgHSV1);
-                        SpaceImages.Add(L5);
-                        SpaceImages.Add(L6);
+                        var imgH = imgR.TransFromRgb(imgG, imgB, out HImage imgS, out HImage imgV, "hsv");
+                        SpaceImages.Add(imgGray);//1
+                        SpaceImages.Add(imgR);
+                        SpaceImages.Add(imgG);
+                        SpaceImages.Add(imgB);
+                        SpaceImages.Add(imgH);
+                        SpaceImages.Add(imgS);
+                        SpaceImages.Add(imgV);
                         cbSpace.SelectedIndex = 0;
                     }
                     else

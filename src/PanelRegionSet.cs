@@ -104,7 +104,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
             tkCheckChanged.Interval = 20;
             tkCheckChanged.Enabled = true;
             tkCheckChanged.Start();
-            tkCheckChanged.Tick += new EventHandler(tcCheckChanged_Tick);
+            tkCheckChanged.Tick += new EventHandler(tkCheckChanged_Tick);
             Checks = new List<bool>();
             RegionChecks = new List<bool>();
             currChannelID = 0;
@@ -549,7 +549,7 @@ namespace Brivono.Algorithm.SolidWelding.UI
                 AppUtil.ShowErrorBox("分割区域出错，请检查参数");
             }
         }
-        private void tcCheckChanged_Tick(object sender, EventArgs e)
+        private void tkCheckChanged_Tick(object sender, EventArgs e)
         {
             if (tvProcRegions.Nodes.Count > 0)
             {

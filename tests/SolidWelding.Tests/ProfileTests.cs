@@ -11,7 +11,7 @@ using Xunit;
 namespace SolidWelding.Tests
 {
     /// <summary>
-    /// The main window's profile jobs (issue 5), each run through FSettingNew.
+    /// The main window's profile jobs, each run through FSettingNew.
     /// </summary>
     public class ProfileTests
     {
